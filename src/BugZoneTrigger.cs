@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BugZoneTrigger : MonoBehaviour {
+
+	public GameObject messagePrefab;
+	public GameObject messageParent;
+	// Use this for initialization
+	void Start () {
+		messageParent = GameObject.Find ("Lttes1");
+	}
+	/// <summary>
+	/// An object tagged "over" entering posts a notice under "Lttes1" and moves the Player-tagged
+	/// object to "Plend".
+	/// </summary>
+	void OnTriggerEnter(Collider collider){
+		string _tagname = collider.GetComponent<Collider>().tag;
+		if (_tagname == "over") {
+			GameObject gameob = (GameObject)Instantiate(messagePrefab,messageParent.transform);
+			gameob.GetComponent<liaot>().messageContent ="误入bug区系统已自动拉回出生地";
+			GameObject _gameObject = GameObject.FindGameObjectWithTag("Player");
+			GameObject ob = GameObject.Find ("Plend");
+			_gameObject.transform.position = ob.transform.position;
+		}
+	}
+}

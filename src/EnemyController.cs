@@ -1,0 +1,280 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Bot AI: it patrols between the scene points s0 to s9, holds a chosen point, and shoots the
+/// nearest object tagged stag once it is within 30 units.
+/// </summary>
+public class EnemyController : MonoBehaviour
+{
+    NavMeshAgent gam;
+    public GameObject CurrentPoint;
+    public float DistanceToTarget;
+    public GameObject Target;
+    public float distance;
+    public string stag;
+    public float timer;
+    public int PointIndex;
+    public GameObject[] Points;
+    public int Sdee;
+    public float DistanceToPoint;
+    public GameObject player;
+    public float SightDistance;
+    public bool CanPatrol = true;
+    public bool IsAlive = true;
+    GameObject ben;
+    bool se = true;
+    Animator ss;
+    bool ammee = true;
+    public GameObject CorpsePrefab;
+    bool zhud;
+    public string dbug;
+    public GameObject ModeObject;
+    public GameObject shexian;
+    public string HitName;
+
+
+    public float SpreadMinX;
+    public float SpreadMaxX;
+    public float shmy;
+    public float shny;
+    public GameObject 弹痕;
+    public GameObject 火花;
+    public float 开枪间隔;
+    public AudioSource FireSound;
+    public AudioSource ReloadSound;
+    public int amme;
+    public float Damage;
+    // Start is called before the first frame update
+    void Start()
+    {
+        ModeObject = GameObject.Find("moshi");
+        timer = 8f;
+        ben = gameObject;
+        ss = gameObject.GetComponent<Animator>();
+        player = GameObject.FindGameObjectWithTag("Player");
+        gam = GetComponent<NavMeshAgent>();
+        // Points must already be sized to at least 10 in the inspector, or these assignments
+        // throw.
+        Points[0] = GameObject.Find("s0");
+        Points[1] = GameObject.Find("s1");
+        Points[2] = GameObject.Find("s2");
+        Points[3] = GameObject.Find("s3");
+        Points[4] = GameObject.Find("s4");
+        Points[5] = GameObject.Find("s5");
+        Points[6] = GameObject.Find("s6");
+        Points[7] = GameObject.Find("s7");
+        Points[8] = GameObject.Find("s8");
+        Points[9] = GameObject.Find("s9");
+        player = GameObject.FindGameObjectWithTag("Player");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        RoundManager asr = ModeObject.GetComponent<RoundManager>();
+        // A tsil of 0 pauses targeting and combat.
+        if (asr.tsil == 0) { }
+        else
+        {
+            gasn();
+            dir();
+        }
+        // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
+        if (zhud && DistanceToPoint < 2f)
+        {
+            gam.speed = 0;
+            ss.SetBool("run", false);
+            if (asr.tsil == 0){}
+            else
+            {
+                DistanceToTarget = Vector3.Distance(transform.position, Target.transform.position);
+                dir();
+            }
+        }
+        // This uses the PointIndex from the previous frame, so sf's checks see the distance to the
+        // old point.
+        DistanceToPoint = Vector3.Distance(transform.position, Points[PointIndex].transform.position);
+        if (CanPatrol)
+        {
+            // A new patrol decision is made every 10 seconds. timer starts at 8, so the first one
+            // comes 2 seconds in.
+            timer = timer + Time.deltaTime;
+            if (timer >= 10)
+            {
+                timer = 0;
+                sf();
+            }
+        }
+        if (asr.tsil == 0) {}
+        else
+        {
+            if (DistanceToTarget <= 30)
+            {
+                CanPatrol = false;
+                // The NavMeshAgent is disabled while engaging and nothing here enables it again.
+                // The bot stays stationary afterwards.
+                gam.enabled = false;
+                ss.SetBool("run", false);
+                gameObject.transform.LookAt(Target.transform);
+                if (se && ammee)
+                {
+                    StartCoroutine("kii");
+                }
+                // Reloads once amme drops below zero, meaning one shot past empty, and refills to
+                // 30.
+                if (amme < 0 && ammee)
+                {
+                    StartCoroutine("rell");
+                }
+            }
+            else if (zhud) { CanPatrol = false; }
+            else
+            {
+                CanPatrol = true;
+            }
+        }
+    }
+    IEnumerator kii()
+    {
+        amme = amme - 1;
+        se = false;
+        ss.SetTrigger("ki");
+        FireSound.Play();
+        kidd();
+        火花.SetActive(true);
+        yield return new WaitForSeconds(开枪间隔);
+        se = true;
+    }
+    IEnumerator rell()
+    {
+        se = false;
+        ammee = false;
+        ss.SetBool("rel", true);
+        ReloadSound.Play();
+        yield return new WaitForSeconds(2.8f);
+        ss.SetBool("rel", false);
+        amme = 30;
+        se = true;
+        ammee = true;
+    }
+    /// <summary>
+    /// The ray origin divides the position by a random spread value, and the direction is scaled by
+    /// a second one. A zero from either range yields an unusable ray.
+    /// </summary>
+    void kidd()
+    {
+        float asx = Random.Range(SpreadMinX, SpreadMaxX);
+        float asy = Random.Range(shmy, shny);
+        Vector3 des = transform.TransformDirection(Vector3.forward);//一段检测射线的代码
+        RaycastHit hits;//获取到弹痕位置
+        if (Physics.Raycast(transform.position / asx, des * asy, out hits, 1000))//当射线碰撞到东西时
+        {
+            Debug.DrawLine(transform.position, hits.point, Color.red);
+        }
+        // hits is default when nothing is struck, so a null collider means a miss.
+        if (hits.collider == null) { return; }
+        GameObject wee = hits.collider.gameObject;//获取到碰撞点的物体
+        HitName = wee.name;
+        string great = wee.tag;
+        if (great == "t")
+        {
+            wee.GetComponent<ZombieAgent>().Health -= Damage;
+        }
+        else
+        {
+            GameObject hat = Instantiate(弹痕, hits.point, Quaternion.identity);
+            hat.transform.LookAt(hits.point - hits.normal);
+            Destroy(hat, 5.5f);
+        }
+    }
+    void gasn()
+    {
+        if (!IsAlive)
+        {
+            // zop is local and reset on every call, so it does not prevent repeats. Destroy takes
+            // effect at the end of the frame.
+            bool zop = true;
+            if (zop)
+            {
+                zop = false;
+                GameObject ruy = Instantiate(CorpsePrefab, ben.transform.position, ben.transform.rotation);
+                Destroy(ben);
+            }
+        }
+    }
+    void sf()
+    {
+        // The int overload of Random.Range excludes its upper bound, so this always returns 1 and
+        // the else branch never runs.
+        int Staa = Random.Range(1, 2);
+        if (Staa == 1)
+        {
+            dbug = "我在守点";
+            zhud = true;
+            // Sdee must not exceed the filled length of Points.
+            PointIndex = Random.Range(0, Sdee);
+            CurrentPoint = Points[PointIndex];
+            if (DistanceToPoint >= 2f)
+            {
+                gam.speed = 3.5f;
+                CanPatrol = false;
+                gameObject.transform.LookAt(CurrentPoint.transform);
+                gam.SetDestination(CurrentPoint.transform.position);
+                ss.SetBool("run", true);
+                dbug = "go jcd";
+            }
+            else if (DistanceToPoint < 2f)
+            {
+                ss.SetBool("run", false);
+                gam.speed = 0;
+                dbug = "yes jcd";
+            }
+        }
+        else
+        {
+            PointIndex = Random.Range(0, Sdee);
+            CurrentPoint = Points[PointIndex];
+            if (DistanceToPoint >= 2f)
+            {
+                CanPatrol = false;
+                gam.speed = 3.5f;
+                gameObject.transform.LookAt(CurrentPoint.transform);
+                gam.SetDestination(CurrentPoint.transform.position);
+                ss.SetBool("run", true);
+            }
+            else
+            {
+                CanPatrol = true;
+                gam.speed = 0;
+                ss.SetBool("run", false);
+            }
+        }
+    }
+    void dir()
+    {
+        // Falls back to the first tagged object, then replaces it with the nearest one by squared
+        // distance. FindGameObjectsWithTag returns an empty array, never null.
+        Target = GameObject.FindWithTag(stag);
+        if (GameObject.FindGameObjectsWithTag(stag) != null)
+        {
+            GameObject[] go = GameObject.FindGameObjectsWithTag(stag);
+            distance = Mathf.Infinity;
+            Vector3 pos = transform.position;
+            foreach (GameObject obj in go)
+            {
+                Vector3 diff = obj.transform.position - pos;
+                float curDistance = diff.sqrMagnitude;
+                if (curDistance < distance)
+                {
+                    Target = obj;
+                    distance = curDistance;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+public class PlayerHealth : MonoBehaviour {
+    public float HealthPoints = 100;
+    public Transform idde;
+	public GameObject SecondaryObject;
+	public float StartX;
+	public float StartY;
+	public float StartZ;
+    public GameObject play;
+    GameObject clone2;
+    public GameObject over;
+	public bool IsReady;
+	public string tag;
+	public bool PlaySoundRequested;
+	public AudioSource HitSound;
+    public GameObject DoorPanel;
+    public GameObject DoorLabel;
+    public GameObject DoorControl;
+    public GameObject dann;
+    public GameObject OverlayController;
+    // Use this for initialization
+    void Start() {
+		// Saves the local start position used by ssa to put the player back.
+		Vector3 a = play.transform.localPosition;
+		StartX = a.x;
+		StartY = a.y;
+		StartZ = a.z;
+		IsReady = true;
+    }
+
+	// Update is called once per frame
+	void Update(){
+
+		if(PlaySoundRequested){
+			PlaySoundRequested = false;
+			HitSound.Play();
+		}
+        // On death it shows the overlay with a spawned effect and restores 100 points at once, so
+        // this runs once per death.
+        if (HealthPoints <= 0 && IsReady)
+        {
+            HealthOverlay zzz = OverlayController.GetComponent<HealthOverlay>();
+            zzz.see = true;
+            IsReady = false;
+            // IsReady is cleared and set again in this same block, so it does not delay anything.
+            clone2 = Instantiate(over, idde.position, transform.rotation) as GameObject;
+            zzz.ssd = clone2;
+            HealthPoints = 100;
+            IsReady = true;
+            play.SetActive(false);
+		}
+	}
+    IEnumerator ssa()
+    {
+        play.SetActive(false);
+        gameObject.transform.localPosition = new Vector3( StartX,StartY,StartZ);
+        
+        yield return new WaitForSeconds(3f);
+        HealthPoints = 100;
+        play.SetActive(true);
+        IsReady = true;
+    }
+    void OnTriggerEnter(Collider collider)
+    {
+        // The tag of the touched collider is kept in the field so it can be checked after the
+        // trigger.
+        tag = collider.GetComponent<Collider>().tag;
+        string tsi = collider.GetComponent<Collider>().name;
+       
+		if(tag == "over"){
+			HealthPoints = 0;
+		}
+		if(tag == "jump"){
+			GetComponent<FP_Controller>().jumpForce = 20;
+		}
+        // A collider named 门 opens the door prompt and gives teshu the door object to act on.
+        if (tsi == "门")
+        {
+            DoorPanel.SetActive(true);
+            Text s2 = DoorLabel.GetComponent<Text>();
+            s2.text = "开门";
+            teshu s3 = DoorControl.GetComponent<teshu>();
+            s3.sae = collider.gameObject;
+        }
+        if (tag == "dan")
+        {
+            dann.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using UnityEngine;
+public class Target : MonoBehaviour
+{
+    public Transform source;
+    public GameObject destination;
+    /// <summary>
+    /// Single instance; a later copy destroys its whole GameObject.
+    /// </summary>
+    public static Target Instance;
+    private GameObject[] enemy;
+    private Vector3 minDestance;
+     /// <summary>
+     /// Persists across frames and resets only when no enemy is kept.
+     /// </summary>
+     float minDes = float.MaxValue;
+    private void Awake()
+    {
+        if (Instance == null)
+        {
+            Instance = this;
+        }
+        else if (Instance != this)
+        {
+            Destroy(this.gameObject);
+        }
+    }
+    void Update()
+    {
+        enemy = GameObject.FindGameObjectsWithTag("Enemy");
+        foreach (GameObject enemy in enemy)
+        {
+            Vector3 enemyPosi = source.position - enemy.transform.position;
+            // Keeps only enemies within 10 degrees of source's forward.
+            float forwardAngle = Vector3.Angle(-source.transform.forward, enemyPosi);
+            if (forwardAngle > 10f)
+            {
+                minDestance = new Vector3(0, 0, 0);
+                continue;
+            }
+            float x = source.position.x - enemy.transform.position.x;
+            float y = source.position.y - enemy.transform.position.y;
+            float z = source.position.z - enemy.transform.position.z;
+            // Only the z difference is limited, not full distance.
+            if (z > 500)
+            {
+                minDestance = new Vector3(0, 0, 0);
+                continue;
+            }
+            Vector3 k = new Vector3(x, y, z);
+            // source - k equals the enemy position, so enemies are ranked by squared distance from
+            // the world origin.
+            float realtiveDestance = (source.position - k).sqrMagnitude;
+            if (realtiveDestance < minDes)
+            {
+                minDes = realtiveDestance;
+                minDestance = k;
+                destination = enemy;
+            }
+        }
+        // Scales the offset so the marker lands on the source-to-enemy line at its own z: source z
+        // 0, marker z 5, enemy z 20 gives 0.25.
+        float predictTar = (source.position.z - transform.position.z) / minDestance.z;
+        if (minDestance != Vector3.zero)
+        {
+            Vector3 destination = new Vector3(source.position.x - minDestance.x * predictTar, source.position.y - minDestance.y * predictTar,transform.position.z
+                );
+            // At most 0.5 units per frame, so speed depends on frame rate.
+            transform.position = Vector3.MoveTowards(transform.position, destination, 0.5f);
+            // A destroyed enemy compares equal to null here, which clears the selection on the
+            // next frame.
+            if(this.destination == null)
+            {
+                minDestance = new Vector3(0, 0, 0);
+            }
+        }
+        else
+        {
+            minDes = float.MaxValue;
+            destination = null;
+        }
+    }
+
+
+}

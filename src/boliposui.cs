@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class boliposui : MonoBehaviour
+{
+    public GameObject Bullet;
+    public GameObject Bullet2;
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+    private void OnTriggerEnter(Collider GetObj)
+    {
+        // ShowHitEffect runs for any collider, and a second time for Capsule1(Clone).
+        if (GetObj.name == "Capsule1(Clone)") { ShowHitEffect(); }
+        ShowHitEffect();
+    }
+    /// <summary>
+    /// Removes the intact object and shows the broken one for 10 seconds.
+    /// </summary>
+    public void ShowHitEffect()
+    {
+        Destroy(Bullet);
+        Bullet2.SetActive(true);
+        Destroy(Bullet2, 10f);
+    }
+}
