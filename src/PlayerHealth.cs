@@ -50,6 +50,7 @@ public class PlayerHealth : MonoBehaviour {
             HealthPoints = 100;
             IsReady = true;
             play.SetActive(false);
+            StartCoroutine("ssa");
 		}
 	}
     IEnumerator ssa()

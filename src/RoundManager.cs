@@ -165,11 +165,11 @@ public class RoundManager : MonoBehaviour {
                 {
                     // The second pick replaces the chosen ghost with a boss of 7000 health tagged
                     // "t".
-                    GameObject neww = Instantiate(BossPrefab, ctte[mse].transform.position, ctte[mse].transform.rotation) as GameObject;
+                    GameObject neww = Instantiate(BossPrefab, ctte[mse - 1].transform.position, ctte[mse - 1].transform.rotation) as GameObject;
                     ZombieAgent new1 =neww.GetComponent<ZombieAgent>();
                     new1.Health = 7000;
                     neww.tag = "t";
-                    Destroy(ctte[mse]);
+                    Destroy(ctte[mse - 1]);
                 }
                 else if (mse == 16)
                 {
@@ -178,8 +178,8 @@ public class RoundManager : MonoBehaviour {
                 }
                 else
                 {
-                    GhostState ctte1 = ctte[mse].GetComponent<GhostState>();
-                    ctte1.ctt = false;
+                    GhostState ctte1 = ctte[mse - 1].GetComponent<GhostState>();
+                    ctte1.isPlayerSafe = false;
                     
                 }
             }

@@ -31,6 +31,9 @@ public class SettingsMenu : MonoBehaviour {
 	}
 
 	public void ResetDefaults(){
+		// The values FP_CameraLook starts with; they reach the camera with ApplySensitivity.
+		slider.value = 5f;
+		slider2.value = 0.1f;
 	}
 
 	public void LoadMainMenu(){

@@ -337,20 +337,20 @@ public class ZombieAgent : MonoBehaviour {
             yield return new WaitForSeconds(0.2f);
 
             // The hit lands only when the target is still within 3.5 units after the 0.3 second
-            // windup; each killt hit removes 1500 thp.
+            // windup; each killt hit removes 1500 health.
             if (sbbs < 3.5)
             {
                 if (Target.name.Contains("killt"))
                 {
-                    if (Target.GetComponent<killt>().thp > 0)
+                    if (Target.GetComponent<killt>().health > 0)
                     {
-                        Target.GetComponent<killt>().thp = Target.GetComponent<killt>().thp - 1500;
+                        Target.GetComponent<killt>().health = Target.GetComponent<killt>().health - 1500;
                     }
 
                 }
-                else if (Target.GetComponent<GhostState>().ctt)
+                else if (Target.GetComponent<GhostState>().isPlayerSafe)
                 {
-                    Target.GetComponent<GhostState>().ctt = false;
+                    Target.GetComponent<GhostState>().isPlayerSafe = false;
                     yield return new WaitForSeconds(0.5f);
 
                     sbbs = 0;

@@ -43,15 +43,15 @@ public class goumai : MonoBehaviour {
             CoinsText.text = "" + kkk;
             GameObject tee = GameObject.Find("Canvas (1)");
             manui tt = tee.GetComponent<manui>();
-            tt.see = "购买成功";
-            tt.sab();
+            tt.popupText = "购买成功";
+            tt.ShowPopup();
         }
         else
         {
             GameObject tee = GameObject.Find("Canvas (1)");
             manui tt = tee.GetComponent<manui>();
-            tt.see = "GZ币不足";
-            tt.sab();
+            tt.popupText = "GZ币不足";
+            tt.ShowPopup();
         }
        
     }

@@ -79,7 +79,7 @@ public class killt : MonoBehaviour
 					navAgent.speed = 0.1f;
 					if (canAttack) {
 						this.gameObject.transform.LookAt(player.transform);
-						StartCoroutine ("kii");
+						StartCoroutine ("AttackPlayer");
 					}
 				}
 			}
@@ -106,7 +106,7 @@ public class killt : MonoBehaviour
 		canAttack = true;
 	}
 	void HitPlayer(){
-		if (player.GetComponent<PlayerState>().Health>0&&targetDistance < 3) {
+		if (player.GetComponent<PlayerState>().Health>0&&playerDistance < 3) {
 			player.GetComponent<PlayerState>().Health -= attackDamage;
 			player.GetComponent<PlayerState>().HitState = 2;
 		}
