@@ -298,7 +298,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 if (t != typeof(MonoBehaviour))
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(to, CopyValue(f.GetValue(from), map));
+                        f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map)
