@@ -216,6 +216,17 @@ public class PlayerWeaponTests : CombatTest
     }
 
     [Fact]
+    public void ReserveNotAboveMagazineCountIsLoadedWhole()
+    {
+        Build(reserve: 10);
+        ammo.fmms = 15;
+        Press(KeyCode.R);
+        Run(0.9f);
+        Assert.Equal(10, ammo.fmms);
+        Assert.Equal(0, ammo.ammx);
+    }
+
+    [Fact]
     public void W3_SpecialAttackLandsAfterItsDelay()
     {
         Build();
