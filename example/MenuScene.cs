@@ -9,8 +9,8 @@ static class MenuScene
     static readonly string[] shop = { "M4A1", "AK-47", "AWM", "沙漠之鹰", "MP5", "XM1014", "军刀", "手雷" };
     static readonly int[] prices = { 1200, 1500, 4000, 800, 1000, 2000, 500, 300 };
     static readonly int[] types = { 1, 1, 1, 2, 1, 1, 3, 4 };
-    static readonly string[] prizes = { "M4A1-雷神", "AK-47-火麒麟", "AWM-天龙", "沙漠之鹰-冰龙", "MP5-黄金", "XM1014-雷霆",
-        "军刀-幻影", "手雷-烟花", "M4A1-黑骑士", "AK-47-黄金", "AWM-黄金", "屠龙" };
+    static readonly string[] prizes = { "M4A1-红", "AK-47-金", "AWM-银", "沙漠之鹰-蓝", "MP5-绿", "XM1014-紫",
+        "军刀-黑", "手雷-白", "M4A1-金", "AK-47-银", "AWM-金", "军刀-金" };
 
     public static void Build()
     {
