@@ -95,13 +95,14 @@ public class jishiq : MonoBehaviour {
 			see.ctsil = 0;
 			see.tsil =0;
 			see.max = false;
+			see.HasStarted = false;
 			// Matches the 24 second countdown used from the second round onward.
 			see.CountdownSeconds = 24;
 			see.SpawnStage= 0;
 			see.SpawnPhase = 1;
 			see.CountdownFinished = false;
-			// SpawnOffsetB is not reset here, so side B spawns move further along z each round.
 			see.SpawnOffsetA=0;
+			see.SpawnOffsetB=0;
 			GameObject player = GameObject.FindGameObjectWithTag("Player");
 			player.GetComponent<PlayerState>().IsAlive = true;
 			player.GetComponent<PlayerState>().svip = false;
