@@ -6,8 +6,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum HideFlags { None = 0, DontSave = 52 }
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum ScaleMode { ScaleToFit = 2 }
+    public enum UserAuthorization { WebCam = 1 }
 
     /// <summary>Keeps its parameters; the current state is whatever Play last named.</summary>
     public class Animator : Behaviour
@@ -30,7 +30,6 @@ namespace UnityEngine
         }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f; }
 
         public void Play(string stateName) { state = stateName.StartsWith("Base Layer.") ? stateName.Substring(11) : stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state); }
@@ -140,7 +139,6 @@ namespace UnityEngine
         public Shader shader;
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public float GetFloat(int nameID) { return floats.TryGetValue(nameID, out float v) ? v : 0f; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
     }

@@ -191,10 +191,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public class Transform : Component, IEnumerable
     {
@@ -204,7 +201,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
-        public Quaternion localRotation { get { return localRotationField; } set { localRotationField = value; } }
 
         public Vector3 position
         {

@@ -4,13 +4,12 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
 
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
     }
 
     /// <summary>An axis-aligned box of the given size around the object's position plus center.</summary>
@@ -64,7 +63,7 @@ namespace UnityEngine
         public Vector3 point;
         public Vector3 normal;
         public float distance;
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponent<Rigidbody>(); } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -100,14 +99,14 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float maxAngularVelocity = 7f;
-        public float mass = 1f;
         public bool useGravity = true;
         Vector3 force, torque;
 
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode) { velocity += Change(f, mode, ref force); }
+        public void AddForce(Vector3 f, ForceMode mode) { force += f; }
 
-        public void AddRelativeTorque(Vector3 t, ForceMode mode) { angularVelocity += Change(transform.rotation * t, mode, ref torque); }
+        /// <summary>Mass and inertia are 1, so a force and an acceleration act alike.</summary>
+        public void AddRelativeTorque(Vector3 t, ForceMode mode) { torque += transform.rotation * t; }
 
         /// <summary>A push away from the explosion, fading to nothing at its radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -119,18 +118,6 @@ namespace UnityEngine
             AddForce(dir * explosionForce * (1f - dist / explosionRadius));
         }
 
-        // Impulses and velocity changes act at once; forces and accelerations over the next frame.
-        Vector3 Change(Vector3 f, ForceMode mode, ref Vector3 pending)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse: return f / mass;
-                case ForceMode.VelocityChange: return f;
-                case ForceMode.Force: pending += f / mass; return Vector3.zero;
-                default: pending += f; return Vector3.zero;
-            }
-        }
-
         internal void Integrate(float dt)
         {
             velocity += force * dt;
@@ -139,11 +126,10 @@ namespace UnityEngine
             force = torque = Vector3.zero;
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
             transform.position += velocity * dt;
-            float degrees = angularVelocity.magnitude * dt * 180f / (float)Math.PI;
-            if (degrees > 0f)
+            double h = angularVelocity.magnitude * dt / 2.0;
+            if (h > 0)
             {
                 Vector3 axis = angularVelocity.normalized;
-                double h = degrees * Math.PI / 360.0;
                 float s = (float)Math.Sin(h);
                 transform.rotation = new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h)) * transform.rotation;
             }

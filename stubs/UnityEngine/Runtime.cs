@@ -10,7 +10,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Space, Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift
+        UpArrow, DownArrow, LeftArrow, RightArrow
     }
 
     public static class Time
