@@ -36,11 +36,7 @@ namespace UnityEngine
         /// <summary>Empties the scene and every host setting but the saved PlayerPrefs.</summary>
         public static void Clear()
         {
-            foreach (GameObject go in objects.ToArray()) Kill(go);
-            objects.Clear();
-            coroutines.Clear();
-            destroyQueue.Clear();
-            touching.Clear();
+            ClearScene();
             scenes.Clear();
             shaders.Clear();
             webCams.Clear();
@@ -129,13 +125,18 @@ namespace UnityEngine
             {
                 string scene = pendingScene;
                 pendingScene = null;
-                foreach (GameObject go in objects.ToArray()) Kill(go);
-                coroutines.Clear();
-                destroyQueue.Clear();
-                touching.Clear();
+                ClearScene();
                 Application.loadedLevelName = scene;
                 scenes[scene]();
             }
+        }
+
+        static void ClearScene()
+        {
+            foreach (GameObject go in objects.ToArray()) Kill(go);
+            coroutines.Clear();
+            destroyQueue.Clear();
+            touching.Clear();
         }
 
         internal static void LoadScene(string name)
