@@ -102,7 +102,7 @@ static class MatchScene
         eye.AddComponent<Camera>();
         GameObject gun = Obj("M4A1", eye.transform, new Vector3(0.3f, -0.3f, 0.5f));
         var ammo = gun.AddComponent<wusile>();
-        ammo.amms = 30; ammo.ammx = 90; ammo.item = 1; ammo.弹痕 = hole; ammo.喷血 = blood;
+        ammo.amms = 30; ammo.ammx = 90; ammo.item = 2; ammo.弹痕 = hole; ammo.喷血 = blood;
         gun.AddComponent<Animator>();
         var pw = gun.AddComponent<PlayerWeapon>();
         AudioSource[] s = Many<AudioSource>("Sound", 7, gun.transform);

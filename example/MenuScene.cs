@@ -9,8 +9,6 @@ static class MenuScene
     static readonly string[] shop = { "M4A1", "AK-47", "AWM", "沙漠之鹰", "MP5", "XM1014", "军刀", "手雷" };
     static readonly int[] prices = { 1200, 1500, 4000, 800, 1000, 2000, 500, 300 };
     static readonly int[] types = { 1, 1, 1, 2, 1, 1, 3, 4 };
-    static readonly string[] prizes = { "M4A1-红", "AK-47-金", "AWM-银", "沙漠之鹰-蓝", "MP5-绿", "XM1014-紫",
-        "军刀-黑", "手雷-白", "M4A1-金", "AK-47-银", "AWM-金", "军刀-金" };
 
     public static void Build()
     {
@@ -18,11 +16,10 @@ static class MenuScene
         eye.AddComponent<Camera>();
         eye.AddComponent<FP_CameraLook>();
 
-        // Item data (ids 0..7 in the shop, 100..111 only from the lottery).
+        // Item data: ids 0..7, sold in the shop and won on the lottery wheel.
         var data = Obj("Itemn").AddComponent<Itemid>();
-        data.itname = new string[121]; data.ManPic = new Sprite[121]; data.itgp = new int[121]; data.itsl = new int[121];
+        data.itname = new string[8]; data.ManPic = new Sprite[8]; data.itgp = new int[8]; data.itsl = new int[8];
         for (int i = 0; i < 8; i++) Item(data, i, shop[i], prices[i], types[i]);
-        for (int i = 0; i < 12; i++) Item(data, 100 + i, prizes[i], 0, types[i % 8]);
         Obj("Ben").AddComponent<ItemSlotPanel>().ite = 1;
 
         GameObject canvas = Obj("Canvas (1)");
@@ -58,7 +55,7 @@ static class MenuScene
         inventory.max = 8;
         inventory.coinLabel = coins;
 
-        // The lottery wheel: twelve slots, one prize each.
+        // The lottery wheel: twelve slots, one catalogue item each.
         var wheel = Obj("Lottery", canvas.transform).AddComponent<Roulette>();
         wheel.slots = new GameObject[12];
         for (int i = 0; i < 12; i++)
@@ -67,8 +64,8 @@ static class MenuScene
             slot.animator = slot.gameObject.AddComponent<Animator>();
             slot.clickSound = slot.gameObject.AddComponent<AudioSource>();
             slot.icon = Add<Image>("Icon", slot.transform);
-            slot.icon.sprite = data.ManPic[100 + i];
-            slot.ItemId = 100 + i;
+            slot.icon.sprite = data.ManPic[i % 8];
+            slot.ItemId = i % 8;
             wheel.slots[i] = slot.gameObject;
         }
         wheel.spinInterval = 0.5f;

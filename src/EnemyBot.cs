@@ -411,6 +411,7 @@ public class EnemyBot : MonoBehaviour
         if (hitTag == "Player")
         {
             hitObject.GetComponent<PlayerHealth>().HealthPoints -= Damage;
+            hitObject.GetComponent<PlayerHealth>().PlaySoundRequested = true;
         }
         else
         {

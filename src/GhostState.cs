@@ -201,8 +201,7 @@ public class GhostState : MonoBehaviour
         }
 
 
-        // Refreshed after MoveToWaypoint, so MoveToWaypoint always works with the previous frame's
-        // distance.
+        // Refreshed again after MoveToWaypoint, which measures it before it is read.
         if (hasTarget)
         {
             targetDistance = Vector3.Distance(transform.position, targetWaypoint.transform.position);
@@ -214,7 +213,7 @@ public class GhostState : MonoBehaviour
 
     void AttackTarget()
     {
-        // nearestDistance is updated only while some object carries targetTag.
+        // nearestDistance is infinite while no object carries targetTag.
         if (nearestDistance <= attackRange)
         {
             animator.SetBool("run", false);
@@ -328,7 +327,7 @@ public class GhostState : MonoBehaviour
 
             obj1.GetComponent<ZombieAgent>().Health -= damage;
             obj1.GetComponent<ZombieAgent>().IsMutated = false;
-            nearestTarget.GetComponent<ZombieAgent>().HealthStage = 1;
+            obj1.GetComponent<ZombieAgent>().HealthStage = 1;
 
             Animator ahh = obj1.GetComponent<Animator>();
             ahh.SetTrigger("gut");
@@ -367,6 +366,7 @@ public class GhostState : MonoBehaviour
     void MoveToWaypoint()
     {
         hasTarget = true;
+        targetDistance = Vector3.Distance(transform.position, targetWaypoint.transform.position);
         if (targetDistance >= stopDistance)
         {
             navAgent.speed = 3.5f;
@@ -454,9 +454,9 @@ public class GhostState : MonoBehaviour
             }
         }
 
-        // Once ctsil is 3 or less, each active guard is replaced by tierTwoPrefab with 7000 health
-        // and 500 attack damage.
-        if (gameController.GetComponent<RoundManager>().ctsil <= 3 && hasPromoted == false)
+        // Otherwise, once ctsil is 3 or less, each active guard is replaced by tierTwoPrefab with
+        // 7000 health and 500 attack damage.
+        else if (gameController.GetComponent<RoundManager>().ctsil <= 3 && hasPromoted == false)
         {
             hasPromoted = true;
             GameObject obj = Instantiate(tierTwoPrefab, base.gameObject.transform.position, base.gameObject.transform.rotation);
@@ -480,6 +480,7 @@ public class GhostState : MonoBehaviour
             // distance holds a squared distance. Starting at infinity lets the first candidate
             // always win.
             distance = Mathf.Infinity;
+            nearestDistance = Mathf.Infinity;
             Vector3 position = this.transform.position;
             foreach (GameObject gem in gos)
             {

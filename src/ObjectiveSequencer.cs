@@ -103,7 +103,7 @@ public class ObjectiveSequencer : MonoBehaviour {
             else if (ammd2 == 5)
             {
 
-                dm1.SetTrigger("s1");
+                dm5.SetTrigger("s1");
                 ammd2 = 1;
                 
                 IsFinalStage=true;

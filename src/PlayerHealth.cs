@@ -37,18 +37,16 @@ public class PlayerHealth : MonoBehaviour {
 			PlaySoundRequested = false;
 			HitSound.Play();
 		}
-        // On death it shows the overlay with a spawned effect and restores 100 points at once, so
-        // this runs once per death.
+        // On death it shows the overlay with a spawned effect and restores 100 points at once; ssa
+        // sets IsReady again after the respawn, so this runs once per respawn.
         if (HealthPoints <= 0 && IsReady)
         {
             HealthOverlay zzz = OverlayController.GetComponent<HealthOverlay>();
             zzz.see = true;
             IsReady = false;
-            // IsReady is cleared and set again in this same block, so it does not delay anything.
             clone2 = Instantiate(over, idde.position, transform.rotation) as GameObject;
             zzz.ssd = clone2;
             HealthPoints = 100;
-            IsReady = true;
             play.SetActive(false);
             StartCoroutine("ssa");
 		}

@@ -195,18 +195,18 @@ public class PlayerWeapon : MonoBehaviour
     {
         if(!rels && wsil.ammx != 0)
         {
-            // When reserve exceeds the rounds in the magazine, the magazine refills to full and
-            // reserve loses fmms. Example: amms 30, fmms 5, ammx 90 gives a magazine of 30 and
-            // reserve 85. Otherwise the whole reserve is loaded.
-            if(wsil.ammx > wsil.fmms)
+            // When reserve exceeds the rounds the magazine lacks, the magazine refills to full and
+            // reserve loses amms - fmms. Example: amms 30, fmms 5, ammx 90 gives a magazine of 30 and
+            // reserve 65. Otherwise the whole reserve is loaded.
+            if(wsil.ammx > wsil.amms - wsil.fmms)
             {
                 wsil.dmms = wsil.amms;
-                wsil.ammx = wsil.ammx - wsil.fmms;
+                wsil.ammx = wsil.ammx - (wsil.amms - wsil.fmms);
                 StartCoroutine("Reload");
             }
             else
             {
-                wsil.dmms = wsil.ammx;
+                wsil.dmms = wsil.fmms + wsil.ammx;
                 wsil.ammx = 0;
                 StartCoroutine("Reload");
             }

@@ -164,12 +164,13 @@ public class RoundManager : MonoBehaviour {
                 if (SpawnStage > 1)
                 {
                     // The second pick replaces the chosen ghost with a boss of 7000 health tagged
-                    // "t".
+                    // "t" and takes that ghost off ctsil.
                     GameObject neww = Instantiate(BossPrefab, ctte[mse - 1].transform.position, ctte[mse - 1].transform.rotation) as GameObject;
                     ZombieAgent new1 =neww.GetComponent<ZombieAgent>();
                     new1.Health = 7000;
                     neww.tag = "t";
                     Destroy(ctte[mse - 1]);
+                    ctsil--;
                 }
                 else if (mse == 16)
                 {

@@ -47,9 +47,8 @@ public class Target : MonoBehaviour
                 continue;
             }
             Vector3 k = new Vector3(x, y, z);
-            // source - k equals the enemy position, so enemies are ranked by squared distance from
-            // the world origin.
-            float realtiveDestance = (source.position - k).sqrMagnitude;
+            // Enemies are ranked by squared distance from source.
+            float realtiveDestance = k.sqrMagnitude;
             if (realtiveDestance < minDes)
             {
                 minDes = realtiveDestance;

@@ -173,7 +173,7 @@ public class ZombieAgent : MonoBehaviour {
             }
             else
             {
-                // ctsil is read from RoundManager each frame; zero or less means every bot is
+                // ctsil is read from RoundManager each frame; one or less means every bot is
                 // infected and the player is the only target.
                 ctsil = RoundObject.GetComponent<RoundManager>().ctsil;
                 // sju1 is the distance to the player, sbbs to the nearest tagged target; the
@@ -185,7 +185,7 @@ public class ZombieAgent : MonoBehaviour {
                 }
                 if (ChaseEnabled)
                 {
-                    if (ctsil <= 0)
+                    if (ctsil <= 1)
                     {
                         StatusText = "ai全部感染追击主角";
                         if (player.GetComponent<PlayerState>().IsAlive)
@@ -213,7 +213,7 @@ public class ZombieAgent : MonoBehaviour {
                         // of moving.
                         if (sbbs >= 2f)
                         {
-                            if (ctsil <= 0)
+                            if (ctsil <= 1)
                             {
                                 zuj();
                             }
@@ -234,7 +234,7 @@ public class ZombieAgent : MonoBehaviour {
                             }
 
                         }
-                        else if (ctsil <= 0)
+                        else if (ctsil <= 1)
                         {
                             zuj();
                         }

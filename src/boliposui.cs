@@ -19,9 +19,7 @@ public class boliposui : MonoBehaviour
     }
     private void OnTriggerEnter(Collider GetObj)
     {
-        // ShowHitEffect runs for any collider, and a second time for Capsule1(Clone).
         if (GetObj.name == "Capsule1(Clone)") { ShowHitEffect(); }
-        ShowHitEffect();
     }
     /// <summary>
     /// Removes the intact object and shows the broken one for 10 seconds.

@@ -110,6 +110,7 @@ public class jishiq : MonoBehaviour {
 			player.GetComponent<PlayerState>().HasCounted = false;
 			player.GetComponent<PlayerState>().Mode = "";
              Minutes = 0;
+			ElapsedSeconds = 0;
 			CurrentRound=CurrentRound+1;
 			RoundText.text= TotalRounds + " / " + CurrentRound;
 			IsMatchRunning = true;

@@ -192,14 +192,14 @@ public class PlayerWeaponTests : CombatTest
     public void W2_ReloadFillsMagazineFromReserveAfterTheFourDelays()
     {
         Build();
-        ammo.fmms = 15;
+        ammo.fmms = 26;
         Press(KeyCode.R);
         Run(0.7f);
-        Assert.Equal(15, ammo.fmms);
+        Assert.Equal(26, ammo.fmms);
         Assert.True(gun.rels);
         Run(0.2f);
         Assert.Equal(30, ammo.fmms);
-        Assert.Equal(75, ammo.ammx);
+        Assert.Equal(86, ammo.ammx);
         Assert.False(gun.rels);
         Assert.True(gun.ReloadSound3.isPlaying);
     }
@@ -213,16 +213,17 @@ public class PlayerWeaponTests : CombatTest
         Assert.True(gun.rels);
         Run(0.9f);
         Assert.Equal(2, ammo.fmms);
+        Assert.Equal(8, ammo.ammx);
     }
 
     [Fact]
-    public void ReserveNotAboveMagazineCountIsLoadedWhole()
+    public void ReserveNotAboveWhatTheMagazineLacksIsLoadedWhole()
     {
         Build(reserve: 10);
         ammo.fmms = 15;
         Press(KeyCode.R);
         Run(0.9f);
-        Assert.Equal(10, ammo.fmms);
+        Assert.Equal(25, ammo.fmms);
         Assert.Equal(0, ammo.ammx);
     }
 
@@ -566,6 +567,7 @@ public class ScoreTests : CombatTest
         s.ammd1 = 500;
         Run(0.5f);
         Assert.True(s.FinaleAnimator.GetBool("s1"));
+        Assert.True(GameObject.Find("d5").GetComponent<Animator>().GetBool("s1"));
         Assert.Equal(0, s.TotalProgress);
         Assert.Equal(1, s.ammd2);
         Assert.All(stages, g => Assert.False(g.activeSelf));
@@ -595,6 +597,9 @@ public class GlassTests : CombatTest
         b.Bullet = Make("intact");
         b.Bullet2 = Hidden("broken");
         Step();
+        Make("stone").AddComponent<BoxCollider>();
+        Step();
+        Assert.True(b.Bullet != null);
         Make("Capsule1(Clone)").AddComponent<BoxCollider>();
         Step();
         Assert.True(b.Bullet == null);
@@ -676,8 +681,11 @@ public class EnemyBotTests : CombatTest
         player.AddComponent<BoxCollider>();
         var health = player.AddComponent<PlayerHealth>();
         health.play = Make("body");
+        health.HitSound = Snd();
+        Step();
         Step();
         Assert.Equal(60, health.HealthPoints);
+        Assert.True(health.HitSound.isPlaying);
         Assert.Equal(100, foe.hp);
     }
 
@@ -783,6 +791,8 @@ public class PlayerHealthTests : CombatTest
         Assert.NotNull(GameObject.Find("death(Clone)"));
         Assert.False(health.play.activeSelf);
         Assert.Equal(new Vector3(1, 0, 1), health.transform.position);
+        health.HealthPoints = 0;
+        Step();
         Run(3.1f);
         Assert.True(health.play.activeSelf);
         Assert.False(overlay.overlay.activeSelf);
@@ -824,15 +834,6 @@ public class PlayerHealthTests : CombatTest
         Build();
         Touch("bomb", "dan");
         Assert.True(health.dann.activeSelf);
-    }
-
-    [Fact]
-    public void RequestedHitSoundPlays()
-    {
-        Build();
-        health.PlaySoundRequested = true;
-        Step();
-        Assert.True(health.HitSound.isPlaying);
     }
 }
 

@@ -197,7 +197,7 @@ public class MatchTests : SceneTest, IDisposable
         var t = GameObject.FindGameObjectsWithTag("t");
         Assert.Equal(6000, t.Single(g => g.name == "zombie(Clone)").GetComponent<ZombieAgent>().Health);
         Assert.Equal(7000, t.Single(g => g.name == "boss(Clone)").GetComponent<ZombieAgent>().Health);
-        Assert.Equal("15", rm.InfectedCountText.text);
+        Assert.Equal("14", rm.InfectedCountText.text);
         Assert.Equal("1", rm.SpawnCountText.text);
     }
 
@@ -236,6 +236,7 @@ public class MatchTests : SceneTest, IDisposable
         Assert.Contains("幽灵胜利", log.ToString());
         EngineHost.Run(5.3f);
         Assert.Equal("2 / 2", clock.RoundText.text);
+        Assert.Equal("0 : 0", clock.TimerText.text);
         Assert.True(clock.IsMatchRunning && ps.IsAlive && !ps.HasCounted && !rm.CountdownFinished);
         Assert.Equal(24, rm.CountdownSeconds);
         Assert.Null(GameObject.Find("提示模块"));
@@ -369,16 +370,41 @@ public class MatchTests : SceneTest, IDisposable
     }
 
     [Fact]
-    public void GhostState_IdleGuardSetsOffForAWaypointAfterFourSeconds()
+    public void GhostState_HoldsFireWithoutTargetAndMarksTheGhostItHits()
     {
-        Combat(10, 0);
-        var g = Ghost(new Vector3(20, 0, -10));
-        Random.InitState(3);
-        EngineHost.Run(3.9f);
-        Assert.Equal(new Vector3(20, 0, -10), g.transform.position);
-        EngineHost.Run(1f);
-        Assert.True(g.GetComponent<Animator>().GetBool("run"));
-        Assert.True(Vector3.Distance(new Vector3(20, 0, -10), g.transform.position) > 2);
+        Combat();
+        var log = Log();
+        var g = Ghost(new Vector3(20, 0, 0));
+        EngineHost.Run(0.5f);
+        Assert.Equal(30, g.ammo);
+        Assert.DoesNotContain("Exception", log.ToString());
+        var near = Zombie(new Vector3(20, 0, 5));
+        var far = Zombie(new Vector3(20, 0, 9));
+        far.GetComponent<BoxCollider>().size = Vector3.one * 10;
+        near.HealthStage = far.HealthStage = 2;
+        EngineHost.Run(0.05f);
+        Assert.Equal(2, near.HealthStage);
+        Assert.Equal(1, far.HealthStage);
+        Assert.True(far.Health < 1000);
+    }
+
+    [Fact]
+    public void GhostState_IdleGuardSetsOffForItsWaypointAfterFourSeconds()
+    {
+        Vector3 spawn = new Vector3(20, 0, -10);
+        for (int seed = 1; seed <= 9; seed++)
+        {
+            EngineHost.Clear();
+            Combat(10, 0);
+            var g = Ghost(spawn);
+            Random.InitState(seed);
+            EngineHost.Run(3.9f);
+            Assert.Equal(spawn, g.transform.position);
+            EngineHost.Run(1f);
+            Assert.True(g.GetComponent<Animator>().GetBool("run"));
+            Vector3 to = g.targetWaypoint.transform.position;
+            Assert.True(Vector3.Distance(spawn, to) - Vector3.Distance(g.transform.position, to) > 2);
+        }
     }
 
     [Fact]
@@ -424,11 +450,11 @@ public class MatchTests : SceneTest, IDisposable
     }
 
     [Theory]
-    [InlineData(1, 6000)]
-    [InlineData(3, 1000)]
-    public void GhostState_InfectedGuardTurnsIntoTierOneGhost(int tsil, float health)
+    [InlineData(10, 1, 6000)]
+    [InlineData(4, 3, 1000)]
+    public void GhostState_InfectedGuardTurnsIntoTierOneGhostOnly(int ctsil, int tsil, float health)
     {
-        Combat(10, tsil);
+        Combat(ctsil, tsil);
         var g = Ghost(new Vector3(20, 0, 0));
         g.isPlayerSafe = false;
         EngineHost.Step();
@@ -436,7 +462,8 @@ public class MatchTests : SceneTest, IDisposable
         var z = GameObject.Find("zombie(Clone)");
         Assert.Equal(new Vector3(20, 0, 0), z.transform.position);
         Assert.Equal(health, z.GetComponent<ZombieAgent>().Health);
-        Assert.Equal(9, rm.ctsil);
+        Assert.Null(GameObject.Find("killt(Clone)"));
+        Assert.Equal(ctsil - 1, rm.ctsil);
         Assert.Equal(tsil + 1, rm.tsil);
     }
 
@@ -500,12 +527,13 @@ public class MatchTests : SceneTest, IDisposable
     [Fact]
     public void ZombieAgent_InfectsThePlayerOnceNoGuardsRemain()
     {
-        Combat(0, 1);
+        Combat(1, 1);
         clock.IsMatchRunning = true;
         Zombie(new Vector3(0, 0, 4)).Animator.Play("run");
         EngineHost.Run(2);
         Assert.False(ps.IsAlive);
         Assert.False(rm.ctee);
+        Assert.Equal(0, rm.ctsil);
     }
 
     [Theory]
@@ -683,7 +711,8 @@ public class MatchTests : SceneTest, IDisposable
         Target.Instance = null;
         var t = Add<Target>("marker");
         t.source = Make("eye").transform;
-        t.transform.position = new Vector3(0, 0, 5);
+        t.source.position = new Vector3(0, 0, -100);
+        t.transform.position = new Vector3(0, 0, -95);
         foreach (Vector3 e in enemies) Make("enemy", "Enemy").transform.position = e;
         return t;
     }
@@ -691,9 +720,9 @@ public class MatchTests : SceneTest, IDisposable
     [Fact]
     public void M14_MarkerMovesTowardTheNearestEnemyInTheConeAndStaysSingle()
     {
-        var t = Marker(new Vector3(-4, 0, 40), new Vector3(2, 0, 20));
+        var t = Marker(new Vector3(-4, 0, -60), new Vector3(2, 0, -80));
         EngineHost.Step();
-        Assert.Equal(new Vector3(0.5f, 0, 5), t.transform.position);
+        Assert.Equal(new Vector3(0.5f, 0, -95), t.transform.position);
         var copy = Add<Target>("copy");
         EngineHost.Step();
         Assert.True(copy == null);
