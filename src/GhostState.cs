@@ -201,7 +201,8 @@ public class GhostState : MonoBehaviour
         }
 
 
-        // Refreshed again after MoveToWaypoint, which measures it before it is read.
+        // Refreshed after MoveToWaypoint, so MoveToWaypoint always works with the previous frame's
+        // distance.
         if (hasTarget)
         {
             targetDistance = Vector3.Distance(transform.position, targetWaypoint.transform.position);
@@ -366,7 +367,6 @@ public class GhostState : MonoBehaviour
     void MoveToWaypoint()
     {
         hasTarget = true;
-        targetDistance = Vector3.Distance(transform.position, targetWaypoint.transform.position);
         if (targetDistance >= stopDistance)
         {
             navAgent.speed = 3.5f;
@@ -420,6 +420,7 @@ public class GhostState : MonoBehaviour
         guardRoll = UnityEngine.Random.Range(0, 9);
 
         targetWaypoint = waypoints[pointIndex];
+        targetDistance = Vector3.Distance(transform.position, targetWaypoint.transform.position);
 
         yield return new WaitForSeconds(4f);
 
