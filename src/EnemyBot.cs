@@ -236,15 +236,17 @@ public class EnemyBot : MonoBehaviour
             {
                 CanShoot = false;
                 // IsBusy stays true while engaged so MoveToWaypoint does not send the agent off
-                // mid-fight.
+                // mid-fight; IsAlerted marks that it was the fight, not a wait, that set it.
                 IsBusy = true;
+                IsAlerted = true;
                 AttackTarget();
             }
             else
             {
 
                 CanShoot = true;
-                IsBusy = false;
+                if (IsAlerted) { IsBusy = false; }
+                IsAlerted = false;
             }
         }
         return false;
@@ -264,13 +266,15 @@ public class EnemyBot : MonoBehaviour
             {
                 CanShoot = false;
                 IsBusy = true;
+                IsAlerted = true;
                 AttackPlayer();
             }
             else
             {
 
                 CanShoot = true;
-                IsBusy = false;
+                if (IsAlerted) { IsBusy = false; }
+                IsAlerted = false;
             }
         }
         return false;
@@ -354,7 +358,7 @@ public class EnemyBot : MonoBehaviour
         Vector3 forwards = transform.TransformDirection(Vector3.forward);
         RaycastHit hitInfo;
 
-        if (Physics.Raycast(transform.position / kx, forwards * ky, out hitInfo, 1000))
+        if (Physics.Raycast(transform.position, forwards + transform.TransformDirection(new Vector3(kx, ky, 0)), out hitInfo, 1000))
         {
             Debug.DrawLine(transform.position, hitInfo.point, Color.red);
         }
@@ -397,7 +401,7 @@ public class EnemyBot : MonoBehaviour
         Vector3 forwards = transform.TransformDirection(Vector3.forward);
         RaycastHit hitInfo;
 
-        if (Physics.Raycast(transform.position / kx, forwards * ky, out hitInfo, 1000))
+        if (Physics.Raycast(transform.position, forwards + transform.TransformDirection(new Vector3(kx, ky, 0)), out hitInfo, 1000))
         {
             Debug.DrawLine(transform.position, hitInfo.point, Color.red);
         }

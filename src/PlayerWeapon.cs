@@ -105,12 +105,12 @@ public class PlayerWeapon : MonoBehaviour
             else { tutu(); }
         }
         else { }
-        // A name mismatch means this weapon was just switched in. That clears any stuck fire lock
-        // or reload flag left from when it was disabled, then records the new name.
+        // A name mismatch means this weapon was just switched in. That clears any stuck fire lock,
+        // starts again a reload cut off when it was disabled, then records the new name.
         if (gameObject.active&& sname.GetComponent<Text>().text!=gameObject.name)
         {
             IsReady = true;
-            rels = false;
+            if (rels) { StartCoroutine("Reload"); }
             sname.GetComponent<Text>().text = gameObject.name;
         }
         if (playerInput.Shoot())
@@ -214,7 +214,7 @@ public class PlayerWeapon : MonoBehaviour
     }
     /// <summary>
     /// rels blocks firing and further reloads for the sum of the four delays. The magazine only
-    /// changes at the end, so an interrupted coroutine leaves the old count.
+    /// changes at the end; a reload cut off by a weapon switch runs again when it is switched back.
     /// </summary>
     IEnumerator Reload()
     {
@@ -316,6 +316,7 @@ public class PlayerWeapon : MonoBehaviour
                 CameraRig.transform.Rotate(0, -0.25f, 0);
                 Vector3 lldis2 = CameraRig.transform.localEulerAngles;
                 lldis2.x = zx;
+                CameraRig.transform.localEulerAngles = lldis2;
             }
             else { RecoilPhase = 2; }
 
@@ -329,6 +330,7 @@ public class PlayerWeapon : MonoBehaviour
                 CameraRig.transform.Rotate(0, 0.45f, 0);
                 Vector3 lldis2 = CameraRig.transform.localEulerAngles;
                 lldis2.x = zx;
+                CameraRig.transform.localEulerAngles = lldis2;
                 float kay = Random.Range(0.2f, 1f);
                 float kay2 = Random.Range(-1f, -2f);
                 Vector3 lldis = CameraObject.transform.localEulerAngles;
@@ -357,6 +359,8 @@ public class PlayerWeapon : MonoBehaviour
                     string great = wee.tag;
                     if (great == "t")
                     {
+                        // A pellet that finds the ghost already dead this blast does nothing more.
+                        if (wee.GetComponent<ZombieAgent>().Health <= 0) { continue; }
                         GameObject hat = Instantiate(wsil.喷血, hit.point, Quaternion.identity);
                         hat.transform.LookAt(hit.point - hit.normal);
                         Destroy(hat, 2.5f);
@@ -367,9 +371,8 @@ public class PlayerWeapon : MonoBehaviour
                         ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                         Animator wix1 = wee.GetComponent<Animator>();
                         wix1.SetTrigger("gut");
-                        // The kill feed entry is created on every pellet that finds Health at or
-                        // below zero, so one blast can add more than one entry for the same
-                        // victim.
+                        // The pellet that takes Health to zero or below posts the one kill feed
+                        // entry.
                         if (wee.GetComponent<ZombieAgent>().Health <= 0)
                         {
                             GameObject killet = GameObject.Find("killet");

@@ -22,6 +22,7 @@ public class Rifle : MonoBehaviour {
 	public GameObject weaponName;
 	public GameObject canvasObject;
 	public int damage;
+	private int baseDamage;
 	public bool canStab;
 	public float fireDelay;
 	// Use this for initialization
@@ -36,6 +37,7 @@ public class Rifle : MonoBehaviour {
 		_camera = _camera1.GetComponent<Camera>();
 		roundObject = GameObject.Find ("moshi");
 		enemyCount = roundObject.GetComponent<RoundManager> ().ctsil;
+		baseDamage = damage;
 	}
 
 
@@ -76,11 +78,12 @@ public class Rifle : MonoBehaviour {
 		stabSound.Play ();
 		animator.SetTrigger ("s3");
 		markIndex = 1;
-		// damage is shared with gunfire: it stays 800 after a stab until a chained second shot
-		// sets it to 200.
+		// damage is shared with gunfire, so the stab's 800 and the chained shot's 200 go back to
+		// the base damage once they have struck.
 		damage = 800;
 		yield return new WaitForSeconds (0.8f);
 		FireRay ();
+		damage = baseDamage;
 		yield return new WaitForSeconds (0.6f);
 		canStab = true;
 	}
@@ -115,6 +118,7 @@ public class Rifle : MonoBehaviour {
 		secondReloadSound.Play ();
 		yield return new WaitForSeconds (0.2f);
 		FireRay ();
+		damage = baseDamage;
 		yield return new WaitForSeconds (0.4f);
 
 		canShoot = true;

@@ -22,6 +22,7 @@ public class TripleShotRifle : MonoBehaviour {
 	public GameObject weaponName;
 	public GameObject canvasObject;
 	public int damage;
+	private int baseDamage;
 	public bool canStab;
 	public float shotDelay1;
 	public float shotDelay2;
@@ -39,6 +40,7 @@ public class TripleShotRifle : MonoBehaviour {
 		_camera = _camera1.GetComponent<Camera>();
 		roundObject = GameObject.Find ("moshi");
 		enemyCount = roundObject.GetComponent<RoundManager> ().ctsil;
+		baseDamage = damage;
 	}
 
 
@@ -95,6 +97,7 @@ public class TripleShotRifle : MonoBehaviour {
 		// The stab strikes at 0.6 s and can repeat 1.5 s after it starts.
 		yield return new WaitForSeconds (0.6f);
 		FireRay ();
+		damage = baseDamage;
 		yield return new WaitForSeconds (0.9f);
 		canStab = true;
 	}
@@ -138,6 +141,7 @@ public class TripleShotRifle : MonoBehaviour {
 		FireRay ();
 		yield return new WaitForSeconds (shotDelay2);
 		FireRay ();
+		damage = baseDamage;
 		yield return new WaitForSeconds (shotDelay3);
 
 		canShoot = true;

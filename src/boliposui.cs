@@ -19,7 +19,8 @@ public class boliposui : MonoBehaviour
     }
     private void OnTriggerEnter(Collider GetObj)
     {
-        if (GetObj.name == "Capsule1(Clone)") { ShowHitEffect(); }
+        // Only a projectile breaks it, and only while the intact object is still there.
+        if (GetObj.name == "Capsule1(Clone)" && Bullet) { ShowHitEffect(); }
     }
     /// <summary>
     /// Removes the intact object and shows the broken one for 10 seconds.

@@ -132,20 +132,19 @@ public class PlayerWeaponTests : CombatTest
     }
 
     [Fact]
-    public void PelletsHitZombieAndPostKillNotices()
+    public void PelletsHitZombieAndPostOneKillNotice()
     {
         Build(item: 2);
         gun.kilo = EngineHost.MakePrefab(Notice().gameObject);
         var feed = Make("killet");
         var z = Zombie(100);
         Tap("Fire1");
-        Assert.Equal(100 - 8 * 40, z.Health);
-        Assert.Equal(320, score.ammd1);
+        Assert.Equal(100 - 3 * 40, z.Health);
+        Assert.Equal(120, score.ammd1);
         Assert.NotNull(GameObject.Find("blood(Clone)"));
-        var notices = feed.GetComponentsInChildren<killse>();
-        Assert.NotEmpty(notices);
-        Assert.Equal("Nova", notices[0].KillerName);
-        Assert.Equal("ghost", notices[0].VictimName);
+        var notice = Assert.Single(feed.GetComponentsInChildren<killse>());
+        Assert.Equal("Nova", notice.KillerName);
+        Assert.Equal("ghost", notice.VictimName);
     }
 
     [Fact]
@@ -202,6 +201,21 @@ public class PlayerWeaponTests : CombatTest
         Assert.Equal(86, ammo.ammx);
         Assert.False(gun.rels);
         Assert.True(gun.ReloadSound3.isPlaying);
+    }
+
+    [Fact]
+    public void ReloadCutOffByAWeaponSwitchEndsWhenSwitchedBack()
+    {
+        Build();
+        ammo.fmms = 26;
+        Press(KeyCode.R);
+        Run(0.3f);
+        gun.gameObject.SetActive(false);
+        GameObject.Find("sname").GetComponent<Text>().text = "M4";
+        gun.gameObject.SetActive(true);
+        Run(1f);
+        Assert.Equal(30, ammo.fmms);
+        Assert.Equal(86, ammo.ammx);
     }
 
     [Fact]
@@ -323,6 +337,9 @@ public class RifleTests : CombatTest
         Assert.Equal(1000, z.Health);
         Run(0.2f);
         Assert.Equal(200, z.Health);
+        Tap("Fire1");
+        Run(0.5f);
+        Assert.Equal(100, z.Health);
     }
 
     [Fact]
@@ -349,12 +366,18 @@ public class RifleTests : CombatTest
     [Fact]
     public void AutoStabHitsFor800WithoutInput()
     {
-        MakeTriple().autoStab = true;
+        var r = MakeTriple();
+        r.autoStab = true;
         var z = Zombie(1000);
         Run(0.5f);
         Assert.Equal(1000, z.Health);
         Run(0.2f);
         Assert.Equal(200, z.Health);
+        r.autoStab = false;
+        z.Health = 1000;
+        Tap("Fire1");
+        Run(0.5f);
+        Assert.Equal(800, z.Health);
     }
 }
 
@@ -632,7 +655,7 @@ public class EnemyBotTests : CombatTest
         b.Ammo = 30;
         b.Damage = 40;
         b.开枪间隔 = 0.5f;
-        b.SpreadXMin = b.SpreadXMax = b.SpreadYMin = b.SpreadYMax = 1;
+        b.SpreadXMin = b.SpreadXMax = b.SpreadYMin = b.SpreadYMax = 0;
         b.ShotSound = b.ReloadSound = Snd();
         b.弹痕 = Prefab("hole");
         b.火花 = Hidden("flash");
@@ -704,6 +727,8 @@ public class EnemyBotTests : CombatTest
     public void BotPatrolsToPointWaitsThenMovesOn()
     {
         var b = Bot("ct", "t");
+        Soldier(10);
+        Box("wall", null).GetComponent<BoxCollider>().size = new Vector3(200, 1, 1);
         for (int i = 0; i < 2000 && !b.IsBusy; i++) Step();
         Assert.InRange(b.WaypointIndex, 1, 12);
         Vector3 stop = b.transform.position;
@@ -712,6 +737,9 @@ public class EnemyBotTests : CombatTest
         Assert.Equal(stop, b.transform.position);
         Run(1f);
         Assert.NotEqual(stop, b.transform.position);
+        var next = b.CurrentWaypoint;
+        Run(0.5f);
+        Assert.Same(next, b.CurrentWaypoint);
     }
 
     [Fact]
