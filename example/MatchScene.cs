@@ -37,7 +37,7 @@ static class MatchScene
         g.tierOnePrefab = zombie.gameObject;
         g.tierTwoPrefab = ally;
         g.stopDistance = 1.5f;
-        g.spreadMinX = 0.995f; g.spreadMaxX = 1.005f; g.spreadMinY = 0.9f; g.spreadMaxY = 1.1f;
+        g.spreadMinX = -0.02f; g.spreadMaxX = 0.02f; g.spreadMinY = -0.02f; g.spreadMaxY = 0.02f;
         g.弹痕 = hole;
         g.火花 = Hidden("Flash", ghost.transform);
         AudioSource[] gunSounds = Many<AudioSource>("GunSound", 2, ghost.transform);

@@ -83,6 +83,7 @@ public class EnemyController : MonoBehaviour
         {
             gasn();
             dir();
+            DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
         }
         // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
         if (zhud && DistanceToPoint < 2f)
@@ -92,12 +93,11 @@ public class EnemyController : MonoBehaviour
             if (asr.tsil == 0){}
             else
             {
-                DistanceToTarget = Vector3.Distance(transform.position, Target.transform.position);
+                DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
                 dir();
             }
         }
-        // This uses the PointIndex from the previous frame, so sf's checks see the distance to the
-        // old point.
+        // sf measures the distance again when it picks a new point.
         DistanceToPoint = Vector3.Distance(transform.position, Points[PointIndex].transform.position);
         if (CanPatrol)
         {
@@ -116,8 +116,8 @@ public class EnemyController : MonoBehaviour
             if (DistanceToTarget <= 30)
             {
                 CanPatrol = false;
-                // The NavMeshAgent is disabled while engaging and nothing here enables it again.
-                // The bot stays stationary afterwards.
+                // The NavMeshAgent is disabled while engaging and enabled again once no target is
+                // within 30.
                 gam.enabled = false;
                 ss.SetBool("run", false);
                 gameObject.transform.LookAt(Target.transform);
@@ -132,10 +132,11 @@ public class EnemyController : MonoBehaviour
                     StartCoroutine("rell");
                 }
             }
-            else if (zhud) { CanPatrol = false; }
+            else if (zhud) { CanPatrol = false; gam.enabled = true; }
             else
             {
                 CanPatrol = true;
+                gam.enabled = true;
             }
         }
     }
@@ -163,8 +164,7 @@ public class EnemyController : MonoBehaviour
         ammee = true;
     }
     /// <summary>
-    /// The ray origin divides the position by a random spread value, and the direction is scaled by
-    /// a second one. A zero from either range yields an unusable ray.
+    /// The ray starts at the bot and leans off its forward by a random spread sideways and upward.
     /// </summary>
     void kidd()
     {
@@ -172,7 +172,7 @@ public class EnemyController : MonoBehaviour
         float asy = Random.Range(shmy, shny);
         Vector3 des = transform.TransformDirection(Vector3.forward);//一段检测射线的代码
         RaycastHit hits;//获取到弹痕位置
-        if (Physics.Raycast(transform.position / asx, des * asy, out hits, 1000))//当射线碰撞到东西时
+        if (Physics.Raycast(transform.position, des + transform.TransformDirection(new Vector3(asx, asy, 0)), out hits, 1000))//当射线碰撞到东西时
         {
             Debug.DrawLine(transform.position, hits.point, Color.red);
         }
@@ -219,6 +219,7 @@ public class EnemyController : MonoBehaviour
             // Sdee must not exceed the filled length of Points.
             PointIndex = Random.Range(0, Sdee);
             CurrentPoint = Points[PointIndex];
+            DistanceToPoint = Vector3.Distance(transform.position, CurrentPoint.transform.position);
             if (DistanceToPoint >= 2f)
             {
                 gam.speed = 3.5f;
@@ -239,6 +240,7 @@ public class EnemyController : MonoBehaviour
         {
             PointIndex = Random.Range(0, Sdee);
             CurrentPoint = Points[PointIndex];
+            DistanceToPoint = Vector3.Distance(transform.position, CurrentPoint.transform.position);
             if (DistanceToPoint >= 2f)
             {
                 CanPatrol = false;

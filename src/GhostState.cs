@@ -304,7 +304,7 @@ public class GhostState : MonoBehaviour
 
         Vector3 fwd = base.transform.TransformDirection(Vector3.forward);
         RaycastHit hit;
-        if (Physics.Raycast(base.transform.position / rd, fwd * rd1, out hit, 1000))
+        if (Physics.Raycast(base.transform.position, fwd + base.transform.TransformDirection(new Vector3(rd, rd1, 0)), out hit, 1000))
         {
             Debug.DrawLine(base.transform.position, hit.point, Color.red);
         }

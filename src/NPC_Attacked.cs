@@ -41,7 +41,7 @@ public class NPC_Attacked : MonoBehaviour {
             heathnum -= numDecrease;
             healthString = "当前生命值 ：" + heathnum.ToString();
         }
-        else
+        if (heathnum <= 0)
         {
             healthString = "嗨，哥们，你挂了";
             Destroy(this.gameObject, 2);//当血量为0时，销毁游戏物体

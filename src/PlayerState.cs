@@ -117,7 +117,7 @@ public class PlayerState : MonoBehaviour
             else
             {
                 Mode = "人类";
-                VipEffect.SetActive(true);
+                VipEffect.SetActive(false);
                 TeamModelA.SetActive(false);
                 HumanModel.SetActive(true);
                 TeamModelB.SetActive(false);

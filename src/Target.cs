@@ -30,11 +30,12 @@ public class Target : MonoBehaviour
         foreach (GameObject enemy in enemy)
         {
             Vector3 enemyPosi = source.position - enemy.transform.position;
-            // Keeps only enemies within 10 degrees of source's forward.
+            // Keeps only enemies within 10 degrees of source's forward; the chosen one is dropped
+            // when it leaves, any other is just skipped.
             float forwardAngle = Vector3.Angle(-source.transform.forward, enemyPosi);
             if (forwardAngle > 10f)
             {
-                minDestance = new Vector3(0, 0, 0);
+                if (enemy == destination) { minDestance = new Vector3(0, 0, 0); }
                 continue;
             }
             float x = source.position.x - enemy.transform.position.x;
@@ -43,7 +44,7 @@ public class Target : MonoBehaviour
             // Only the z difference is limited, not full distance.
             if (z > 500)
             {
-                minDestance = new Vector3(0, 0, 0);
+                if (enemy == destination) { minDestance = new Vector3(0, 0, 0); }
                 continue;
             }
             Vector3 k = new Vector3(x, y, z);

@@ -320,8 +320,8 @@ public class ZombieAgent : MonoBehaviour {
 
     IEnumerator Reload()
     {
-        // pop blocks a second Reload while one is running; it is reset only on the path where a
-        // ghost is infected.
+        // pop blocks a second Reload while one is running; it is reset when the strike is over,
+        // whether it infected a ghost, hit a killt or missed.
         if (pop)
         {
 
@@ -359,6 +359,8 @@ public class ZombieAgent : MonoBehaviour {
                     pop = true;
                 }
             }
+            CanReload = true;
+            pop = true;
 
 
         }
@@ -375,8 +377,9 @@ public class ZombieAgent : MonoBehaviour {
         // beyond 1.5 units.
         if (sju1<=1.5f)
         {
-            // A living player is made not alive by one hit, and ctee is cleared on RoundManager.
-            if (player.GetComponent<PlayerState>().IsAlive )
+            // A living player is made not alive by one hit, and ctee is cleared on RoundManager; a
+            // VIP loses 500 health instead.
+            if (player.GetComponent<PlayerState>().IsAlive && !player.GetComponent<PlayerState>().svip)
             {
                 player.GetComponent<PlayerState>().IsAlive = false;
                 CanReload = true;

@@ -112,7 +112,7 @@ public class jishiq : MonoBehaviour {
              Minutes = 0;
 			ElapsedSeconds = 0;
 			CurrentRound=CurrentRound+1;
-			RoundText.text= TotalRounds + " / " + CurrentRound;
+			RoundText.text= CurrentRound + " / " + TotalRounds;
 			IsMatchRunning = true;
 		}
 

@@ -4,7 +4,8 @@ using UnityEngine.AI;
 using LitJson;
 
 /// <summary>
-/// Ally that chases and strikes whichever is nearer: the closest object tagged "t" or the player.
+/// Ally that chases and strikes whichever is nearer: the closest object tagged "t" or the
+/// infected player.
 /// </summary>
 public class killt : MonoBehaviour
 {
@@ -53,7 +54,8 @@ public class killt : MonoBehaviour
 				Destroy (this.gameObject, 3f);
 			} else {
 				FindNearestTarget ();
-				playerDistance = Vector3.Distance (this.transform.position, player.transform.position);
+				// Only an infected player is a target: a living one counts as infinitely far.
+				playerDistance = player.GetComponent<PlayerState> ().IsAlive ? Mathf.Infinity : Vector3.Distance (this.transform.position, player.transform.position);
 
 				// With no object tagged "t", targetDistance stays Infinity and the player branches
 				// are taken.
@@ -74,7 +76,7 @@ public class killt : MonoBehaviour
 					navAgent.speed = 3.5f;
 					navAgent.SetDestination(player.transform.position);
 					animator.SetBool("run",true);
-				} else {
+				} else if (!player.GetComponent<PlayerState> ().IsAlive) {
 					animator.SetBool("run",false);
 					navAgent.speed = 0.1f;
 					if (canAttack) {

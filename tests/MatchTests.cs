@@ -75,7 +75,7 @@ public class MatchTests : SceneTest, IDisposable
         g.开枪间隔 = 0.1f;
         g.ammo = 30;
         g.stopDistance = 1;
-        g.spreadMinX = g.spreadMaxX = g.spreadMinY = g.spreadMaxY = 1;
+        g.spreadMinX = g.spreadMaxX = g.spreadMinY = g.spreadMaxY = 0;
         g.tierOnePrefab = zombiePrefab;
         g.tierTwoPrefab = killtPrefab;
         return g;
@@ -96,7 +96,7 @@ public class MatchTests : SceneTest, IDisposable
         var b = Fill(Body("bot", null, at).AddComponent<EnemyController>());
         b.stag = "t";
         b.Sdee = 10;
-        b.SpreadMinX = b.SpreadMaxX = b.shmy = b.shny = 1;
+        b.SpreadMinX = b.SpreadMaxX = b.shmy = b.shny = 0;
         b.开枪间隔 = 0.1f;
         b.amme = 30;
         b.Damage = 10;
@@ -522,18 +522,24 @@ public class MatchTests : SceneTest, IDisposable
         var k = ZombieBesideKillt();
         EngineHost.Run(0.5f);
         Assert.Equal(5500, k.health);
+        EngineHost.Run(0.5f);
+        Assert.True(k.health < 5500);
     }
 
-    [Fact]
-    public void ZombieAgent_InfectsThePlayerOnceNoGuardsRemain()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ZombieAgent_InfectsThePlayerOnceNoGuardsRemainButOnlyWoundsAVip(bool vip)
     {
         Combat(1, 1);
         clock.IsMatchRunning = true;
+        ps.svip = vip;
         Zombie(new Vector3(0, 0, 4)).Animator.Play("run");
         EngineHost.Run(2);
-        Assert.False(ps.IsAlive);
-        Assert.False(rm.ctee);
-        Assert.Equal(0, rm.ctsil);
+        Assert.Equal(vip, ps.IsAlive);
+        Assert.Equal(vip, rm.ctee);
+        Assert.Equal(vip ? 1 : 0, rm.ctsil);
+        if (vip) Assert.Equal(6500, ps.Health);
     }
 
     [Theory]
@@ -593,6 +599,18 @@ public class MatchTests : SceneTest, IDisposable
     }
 
     [Fact]
+    public void Killt_LeavesTheLivingPlayerForTheInfected()
+    {
+        Match();
+        ps.Health = 100;
+        Killt(new Vector3(0, 0, 2));
+        var z = Zombie(new Vector3(0, 0, 4.5f));
+        EngineHost.Run(1);
+        Assert.Equal(500, z.Health);
+        Assert.Equal(100, ps.Health);
+    }
+
+    [Fact]
     public void Killt_AtZeroHealthCountsOnceAndLeavesAfterThreeSeconds()
     {
         Combat(5);
@@ -629,6 +647,24 @@ public class MatchTests : SceneTest, IDisposable
         Assert.True(near.Health < 990);
         Assert.True(b.amme > 0);
         Assert.Equal(1000, far.Health);
+    }
+
+    [Fact]
+    public void EnemyController_EngagesOnlyWithin30AndWalksOnOnceTheTargetIsGone()
+    {
+        Combat();
+        var log = Log();
+        var b = Bot(Vector3.zero);
+        var z = Zombie(new Vector3(0, 0, 40));
+        EngineHost.Run(0.5f);
+        Assert.Equal(1000, z.Health);
+        z.transform.position = new Vector3(0, 0, 20);
+        EngineHost.Run(0.5f);
+        Assert.True(z.Health < 1000);
+        Object.Destroy(z.gameObject);
+        EngineHost.Run(3);
+        Assert.NotEqual(Vector3.zero, b.transform.position);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
@@ -720,7 +756,7 @@ public class MatchTests : SceneTest, IDisposable
     [Fact]
     public void M14_MarkerMovesTowardTheNearestEnemyInTheConeAndStaysSingle()
     {
-        var t = Marker(new Vector3(-4, 0, -60), new Vector3(2, 0, -80));
+        var t = Marker(new Vector3(-4, 0, -60), new Vector3(2, 0, -80), new Vector3(50, 0, -50));
         EngineHost.Step();
         Assert.Equal(new Vector3(0.5f, 0, -95), t.transform.position);
         var copy = Add<Target>("copy");
