@@ -30,6 +30,13 @@ public class CameraFeed : MonoBehaviour {
 		}
 	}
 
+	// Releases the camera when the object goes, with its scene.
+	void OnDestroy(){
+		if (isPlay) {
+			cameraTexture.Stop();
+		}
+	}
+
 	void OnGUI(){
 		if (isPlay) {
 			GUI.DrawTexture(new Rect(0,0,400,300),cameraTexture,ScaleMode.ScaleToFit);

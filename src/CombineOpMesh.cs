@@ -42,7 +42,8 @@ public class CombineOpMesh : MonoBehaviour
 
             // Destroy is deferred to the end of the frame, so the destroyed renderers' meshes can
             // still be read while combining below.
-            Destroy(smrArr[i].gameObject);//合并完成销毁原组着装
+            // The root keeps its object: it carries the combined renderer.
+            if (smrArr[i].gameObject != go) { Destroy(smrArr[i].gameObject); }//合并完成销毁原组着装
         }
 
         //生成combine组合的SkinnedMeshRenderer

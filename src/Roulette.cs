@@ -55,7 +55,7 @@ public class Roulette : MonoBehaviour
                 coinText.text = "" + g1;
                 isSpinning = true;
                 // 设置中奖区域
-                winningSlot = UnityEngine.Random.Range(0, 11);
+                winningSlot = UnityEngine.Random.Range(0, 12);
                 currentSlot = 0;
                 spinPhase = 0;
             }

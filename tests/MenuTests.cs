@@ -196,6 +196,12 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
+    public void S4_SlotElevenCanWin()
+    {
+        Assert.Contains(11, Enumerable.Range(0, 60).Select(seed => { EngineHost.Clear(); UnityEngine.Random.InitState(seed); return Wheel(1000).winningSlot; }));
+    }
+
+    [Fact]
     public void S4_SpinUnder1000CoinsShowsPopup()
     {
         var r = Wheel(999);
@@ -455,10 +461,13 @@ public class DisplayTests : SceneTest
         Assert.Empty(EngineHost.Drawn);
     }
 
-    [Fact]
-    public void D6_ChildSkinnedMeshesCombineIntoOneRenderer()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void D6_ChildSkinnedMeshesCombineIntoOneRenderer(bool rootMesh)
     {
         var root = Add<CombineOpMesh>("body").gameObject;
+        if (rootMesh) root.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new Vector3[3], subMeshCount = 1 };
         var mats = new[] { new Material((Shader)null), new Material((Shader)null) };
         var bones = new[] { Make("b0").transform, Make("b1").transform };
         for (int i = 0; i < 2; i++)
@@ -470,8 +479,9 @@ public class DisplayTests : SceneTest
             part.materials = new[] { mats[i] };
         }
         EngineHost.Step();
+        Assert.True(root != null);
         var r = root.GetComponent<SkinnedMeshRenderer>();
-        Assert.Equal(9, r.sharedMesh.vertices.Length);
+        Assert.Equal(rootMesh ? 12 : 9, r.sharedMesh.vertices.Length);
         Assert.Equal(bones, r.bones);
         Assert.Equal(new[] { mats[0] }, r.materials);
         Assert.Same(root.transform, r.rootBone);

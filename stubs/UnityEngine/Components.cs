@@ -168,6 +168,7 @@ namespace UnityEngine
 
         public static WebCamDevice[] devices { get { return EngineHost.webCams.Select(n => new WebCamDevice { name = n }).ToArray(); } }
         public void Play() { isPlaying = EngineHost.webCams.Contains(deviceName); }
+        public void Stop() { isPlaying = false; }
     }
 
     public static class GUI

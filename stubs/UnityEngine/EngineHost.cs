@@ -244,7 +244,7 @@ namespace UnityEngine
                 foreach (GameObject g in go.Hierarchy().ToArray())
                 {
                     g.destroyed = true;
-                    foreach (Component c in g.components) c.destroyed = true;
+                    foreach (Component c in g.components) { if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy"); c.destroyed = true; }
                     objects.Remove(g);
                     coroutines.RemoveAll(r => r.owner.gameObject == g);
                 }
@@ -252,6 +252,7 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
+                if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 coroutines.RemoveAll(r => r.owner == c);
