@@ -198,7 +198,8 @@ public class MenuTests : SceneTest
     [Fact]
     public void S4_SlotElevenCanWin()
     {
-        Assert.Contains(11, Enumerable.Range(0, 60).Select(seed => { EngineHost.Clear(); UnityEngine.Random.InitState(seed); return Wheel(1000).winningSlot; }));
+        UnityEngine.Random.InitState(10);
+        Assert.Equal(11, Wheel(1000).winningSlot);
     }
 
     [Fact]
