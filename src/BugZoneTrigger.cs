@@ -15,7 +15,7 @@ public class BugZoneTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider collider){
 		string _tagname = collider.GetComponent<Collider>().tag;
 		if (_tagname == "over") {
-			GameObject gameob = (GameObject)Instantiate(messagePrefab,messageParent.transform);
+			GameObject gameob = Instantiate(messagePrefab,messageParent.transform);
 			gameob.GetComponent<liaot>().messageContent ="误入bug区系统已自动拉回出生地";
 			GameObject _gameObject = GameObject.FindGameObjectWithTag("Player");
 			GameObject ob = GameObject.Find ("Plend");

@@ -38,19 +38,19 @@ public class InventoryManager : MonoBehaviour
 			string key = "item" + index;
 			//存储数量查询
 			int count = PlayerPrefs.GetInt(key);
-			GameObject obj = (GameObject)Instantiate(originObject1, parentTransForm1);
+			GameObject obj = Instantiate(originObject1, parentTransForm1);
 			obj.GetComponent<InventoryItem> ().ItemId = itemId;
 
 			// Each slot gets one owned copy per saved count: 3 gives three copies, 0 none.
 			if (count == 1) {
 				GameObject ob;
-				ob = (GameObject)Instantiate (originObject, parentTransForm);
+				ob = Instantiate (originObject, parentTransForm);
 				ob.GetComponent<InventoryItem> ().ItemId = itemId;
 				Debug.Log(itemId);
 			} else if (count > 1) {
 				for (int i = 0; i < count; i++) {
 					GameObject ob;
-					ob = (GameObject)Instantiate (originObject, parentTransForm);
+					ob = Instantiate (originObject, parentTransForm);
 					ob.GetComponent<InventoryItem> ().ItemId = itemId;
 				}
 			}
@@ -65,7 +65,7 @@ public class InventoryManager : MonoBehaviour
 		int count = PlayerPrefs.GetInt(key);
 		PlayerPrefs.SetInt (key, count + 1);
 		GameObject ob;
-		ob = (GameObject)Instantiate (originObject, parentTransForm);
+		ob = Instantiate (originObject, parentTransForm);
 		ob.GetComponent<InventoryItem> ().ItemId = lastItemId;
 
 	}

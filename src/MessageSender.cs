@@ -9,7 +9,7 @@ public class MessageSender : MonoBehaviour {
 		//找到生成的父壁物体
 		GameObject gameo =  GameObject.Find("liaot");
 		// liaot reads messageContent in Start, after Instantiate returns, so it must be set here.
-		GameObject so = (GameObject)Instantiate(messagePrefab,gameo.transform);
+		GameObject so = Instantiate(messagePrefab,gameo.transform);
 		so.GetComponent<liaot>().messageContent = "示例工作室："+messageText.text;
 	}
 }

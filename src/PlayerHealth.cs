@@ -44,7 +44,7 @@ public class PlayerHealth : MonoBehaviour {
             HealthOverlay zzz = OverlayController.GetComponent<HealthOverlay>();
             zzz.see = true;
             IsReady = false;
-            clone2 = Instantiate(over, idde.position, transform.rotation) as GameObject;
+            clone2 = Instantiate(over, idde.position, transform.rotation);
             zzz.ssd = clone2;
             HealthPoints = 100;
             play.SetActive(false);

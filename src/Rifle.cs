@@ -163,7 +163,7 @@ public class Rifle : MonoBehaviour {
 				if(markIndex==3){
 					markPrefab = hitMark3;
 				}
-				GameObject mark = (GameObject)Instantiate(markPrefab,info.point,Quaternion.identity);
+				GameObject mark = Instantiate(markPrefab,info.point,Quaternion.identity);
 				// Points the mark's forward into the surface; it is removed after 5.5 s.
 				mark.transform.LookAt (info.point-info.normal);
 				Destroy(mark,5.5f);

@@ -64,7 +64,7 @@ public class RoundManager : MonoBehaviour {
                 if (dc)
                 {
                     dc = false;
-                    GameObject clone3 = Instantiate(GhostPrefab, renm1.transform.position, renm1.transform.rotation) as GameObject;
+                    GameObject clone3 = Instantiate(GhostPrefab, renm1.transform.position, renm1.transform.rotation);
                     // ctte is indexed ctsil - 1 after the increment, so slots 0 to 14 are filled
                     // and ctte needs at least 15 entries.
                     ctte[ctsil - 1] = clone3;
@@ -82,7 +82,7 @@ public class RoundManager : MonoBehaviour {
                 else
                 {
                     dc = true;
-                    GameObject clone3 = Instantiate(GhostPrefab, renm2.transform.position, renm2.transform.rotation) as GameObject;
+                    GameObject clone3 = Instantiate(GhostPrefab, renm2.transform.position, renm2.transform.rotation);
                     ctte[ctsil - 1] = clone3;
                     SpawnOffsetB += 1.5f;
 
@@ -165,7 +165,7 @@ public class RoundManager : MonoBehaviour {
                 {
                     // The second pick replaces the chosen ghost with a boss of 7000 health tagged
                     // "t" and takes that ghost off ctsil.
-                    GameObject neww = Instantiate(BossPrefab, ctte[mse - 1].transform.position, ctte[mse - 1].transform.rotation) as GameObject;
+                    GameObject neww = Instantiate(BossPrefab, ctte[mse - 1].transform.position, ctte[mse - 1].transform.rotation);
                     ZombieAgent new1 =neww.GetComponent<ZombieAgent>();
                     new1.Health = 7000;
                     neww.tag = "t";

@@ -186,7 +186,7 @@ public class TripleShotRifle : MonoBehaviour {
 				if(markIndex==3){
 					markPrefab = hitMark3;
 				}
-				GameObject mark = (GameObject)Instantiate(markPrefab,info.point,Quaternion.identity);
+				GameObject mark = Instantiate(markPrefab,info.point,Quaternion.identity);
 				// Turns the mark's forward into the surface; it is removed after 5.5 s.
 				mark.transform.LookAt (info.point-info.normal);
 				Destroy(mark,5.5f);

@@ -290,7 +290,7 @@ public class WeaponExample : MonoBehaviour
 
             // Parented to the muzzle so it moves with the gun; damage comes from FireRaycast, not
             // this object.
-            GameObject go = (GameObject)Instantiate(Bullet, 枪口.position, BulletStart1.rotation);
+            GameObject go = Instantiate(Bullet, 枪口.position, BulletStart1.rotation);
 
             go.transform.parent = 枪口;
 
@@ -341,7 +341,7 @@ public class WeaponExample : MonoBehaviour
                     break;
 
                 default:
-                    GameObject P = Instantiate(弹痕, rayhit.point, Quaternion.identity) as GameObject;
+                    GameObject P = Instantiate(弹痕, rayhit.point, Quaternion.identity);
                     // Points the decal's forward into the surface; it is removed after 1 s.
                     P.transform.LookAt(rayhit.point - rayhit.normal);
                     Destroy(P, 1f);

@@ -111,7 +111,7 @@ public class ZombieAgent : MonoBehaviour {
                         {
                             // Stage 1 death respawns a replacement, 6000 health when 终结 is set and
                             // 2000 otherwise, tagged "t" so it is targeted again.
-                            GameObject clone = Instantiate(MutantGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation) as GameObject;
+                            GameObject clone = Instantiate(MutantGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation);
                             ZombieAgent clone2 = clone.GetComponent<ZombieAgent>();
                             clone2.Health = 6000;
                             clone.tag = "t";
@@ -120,7 +120,7 @@ public class ZombieAgent : MonoBehaviour {
                         }
                         else
                         {
-                            GameObject clone = Instantiate(NormalGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation) as GameObject;
+                            GameObject clone = Instantiate(NormalGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation);
                             ZombieAgent clone2 = clone.GetComponent<ZombieAgent>();
                             clone2.Health = 2000;
                             clone.tag = "t";
@@ -134,7 +134,7 @@ public class ZombieAgent : MonoBehaviour {
                             AudioSource gg = gget.GetComponent<AudioSource>();
                             gg.Play();
                         }
-                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
                         Destroy(gameObject);
                         Destroy(clonee, 8);
 
@@ -148,7 +148,7 @@ public class ZombieAgent : MonoBehaviour {
                         // Stage 2 death removes one from RoundManager.tsil, which jishiq uses to
                         // end the round at zero.
                         dd.tsil = dd.tsil - 1;
-                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
                         Destroy(gameObject);
                         Destroy(clonee, 8);
                         if (IsMutated)
