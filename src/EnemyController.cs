@@ -196,15 +196,9 @@ public class EnemyController : MonoBehaviour
     {
         if (!IsAlive)
         {
-            // zop is local and reset on every call, so it does not prevent repeats. Destroy takes
-            // effect at the end of the frame.
-            bool zop = true;
-            if (zop)
-            {
-                zop = false;
-                GameObject ruy = Instantiate(CorpsePrefab, ben.transform.position, ben.transform.rotation);
-                Destroy(ben);
-            }
+            // Destroy takes effect at the end of the frame.
+            Instantiate(CorpsePrefab, ben.transform.position, ben.transform.rotation);
+            Destroy(ben);
         }
     }
     void sf()

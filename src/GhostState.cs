@@ -438,21 +438,15 @@ public class GhostState : MonoBehaviour
         // object gets 6000 health while tsil is at most 2.
         if (isPlayerSafe == false)
         {
-            bool any = true;
-            if (any)
+            gameController.GetComponent<RoundManager>().ctsil--;
+            gameController.GetComponent<RoundManager>().tsil++;
+
+            GameObject obj = Instantiate(tierOnePrefab, base.gameObject.transform.position, base.gameObject.transform.rotation);
+            if (gameController.GetComponent<RoundManager>().tsil <= 2)
             {
-
-                any = false;
-                gameController.GetComponent<RoundManager>().ctsil--;
-                gameController.GetComponent<RoundManager>().tsil++;
-
-                GameObject obj = Instantiate(tierOnePrefab, base.gameObject.transform.position, base.gameObject.transform.rotation);
-                if (gameController.GetComponent<RoundManager>().tsil <= 2)
-                {
-                    obj.GetComponent<ZombieAgent>().Health = 6000;
-                }
-                Destroy(base.gameObject);
+                obj.GetComponent<ZombieAgent>().Health = 6000;
             }
+            Destroy(base.gameObject);
         }
 
         // Otherwise, once ctsil is 3 or less, each active guard is replaced by tierTwoPrefab with

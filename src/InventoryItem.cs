@@ -21,7 +21,6 @@ public class InventoryItem : MonoBehaviour
         // Ids 100 to 120 are not for sale, so the price reads 非卖品 and the buy button is hidden.
         if (ItemId >= 100 && ItemId <= 120)
         {
-            string a = "item" + ItemId;
             Mantext.text = itens.itname[ItemId];
             ManImage.sprite = itens.ManPic[ItemId];
             jiage.text = "非卖品";
@@ -31,7 +30,6 @@ public class InventoryItem : MonoBehaviour
         }
         else
         {
-            string a = "item" + ItemId;
             Mantext.text = itens.itname[ItemId];
             ManImage.sprite = itens.ManPic[ItemId];
             jiage.text = "" + itens.itgp[ItemId];

@@ -28,7 +28,7 @@ public class MonsterSpawner : MonoBehaviour
                 if (spawnCount < 5)
                 {
                     spawnCount++;
-                    GameObject egg = GameObject.Instantiate(怪物, this.transform.position, this.transform.rotation);
+                    Instantiate(怪物, this.transform.position, this.transform.rotation);
                 }
                 else
                 {

@@ -394,8 +394,7 @@ public class PlayerWeapon : MonoBehaviour
                     }
                     else if (wee.tag == "ji")
                     {
-                        float e1 = 1f;
-                        hit.rigidbody.AddExplosionForce(800, hit.point, e1);
+                        hit.rigidbody.AddExplosionForce(800, hit.point, 1f);
                         GameObject hat2 = Instantiate(wsil.弹痕, hit.point, Quaternion.identity);
                         hat2.transform.LookAt(hit.point - hit.normal);
                         hat2.transform.parent = wee.transform;
@@ -438,8 +437,7 @@ public class PlayerWeapon : MonoBehaviour
                 }
                 else if (wee.tag == "ji")
                 {
-                    float e1 = 1f;
-                    aa.rigidbody.AddExplosionForce(800, aa.point, e1);
+                    aa.rigidbody.AddExplosionForce(800, aa.point, 1f);
                     GameObject hat = Instantiate(wsil.弹痕, aa.point, Quaternion.identity);
                     hat.transform.LookAt(aa.point - aa.normal);
                     hat.transform.parent = wee.transform;
