@@ -25,7 +25,6 @@ public class PlayerState : MonoBehaviour
     public GameObject VipEffect;
     public string Mode;
     public bool SpeedBoost;
-    int m1;
     public Text stes;
     public bool IsAlive=true;
     // Start is called before the first frame update

@@ -32,10 +32,8 @@ public class PlayerWeapon : MonoBehaviour
     public float ReloadDelay3;
     public float ReloadDelay4;
     public bool IsReady=true;
-    int ssm = 1;
     public int ammd2 = 1;
     Camera _camera;
-    GameObject mos;
     public int ctsil;
     GameObject sddd;
     public GameObject hens1;
@@ -235,7 +233,6 @@ public class PlayerWeapon : MonoBehaviour
     IEnumerator Reloadd()
     {
         ss.SetTrigger("s2");
-        ssm = 2;
         ReloadSound2.Play();
         yield return new WaitForSeconds(0.2f);
         yield return new WaitForSeconds(0.4f);

@@ -32,12 +32,6 @@ public class WeaponExample : MonoBehaviour
 
     public GameObject spareObject;
 
-    Ray ray;
-
-    string getObjName;
-
-    RaycastHit hit;
-
 	public GameObject Bullet;
 
 	public Transform 枪口;

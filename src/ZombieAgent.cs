@@ -10,7 +10,6 @@ using UnityEngine.AI;
 public class ZombieAgent : MonoBehaviour {
     
     NavMeshAgent gam;
-    GameObject faa;
     public float MaxChaseDistance;
     public GameObject Target;
    
@@ -46,7 +45,6 @@ public class ZombieAgent : MonoBehaviour {
     public bool IsMutated;
     GameObject mark;
     public GameObject gget;
-    bool we = true;
 
     bool pop = true;
     public GameObject overe;
@@ -220,7 +218,6 @@ public class ZombieAgent : MonoBehaviour {
                             else if (sbbs >= 2f)
                             {
 
-                                we = false;
                                 gam.enabled = true;
                                 gam.SetDestination(Target.transform.position);
                                 Animator.SetBool("run", true);
@@ -286,7 +283,6 @@ public class ZombieAgent : MonoBehaviour {
 
 
 
-            we = false;
             gam.enabled = true;
             gam.SetDestination(player.transform.position);
 
@@ -304,7 +300,6 @@ public class ZombieAgent : MonoBehaviour {
         if (sbbs >= 2f)
         {
 
-            we = false;
             gam.enabled = true;
             gam.SetDestination(Target.transform.position);
             Animator.SetBool("run", true);
