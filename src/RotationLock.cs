@@ -18,7 +18,7 @@ public class RotationLock : MonoBehaviour {
         if(!IsRotationAllowed)
         {
             // Reapplied each frame, so anything else rotating the object is undone.
-            TargetObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+            TargetObject.transform.rotation = Quaternion.identity;
         }
     }
     public void AllowRotation()

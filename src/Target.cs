@@ -35,7 +35,7 @@ public class Target : MonoBehaviour
             float forwardAngle = Vector3.Angle(-source.transform.forward, enemyPosi);
             if (forwardAngle > 10f)
             {
-                if (enemy == destination) { minDestance = new Vector3(0, 0, 0); }
+                if (enemy == destination) { minDestance = Vector3.zero; }
                 continue;
             }
             float x = source.position.x - enemy.transform.position.x;
@@ -44,7 +44,7 @@ public class Target : MonoBehaviour
             // Only the z difference is limited, not full distance.
             if (z > 500)
             {
-                if (enemy == destination) { minDestance = new Vector3(0, 0, 0); }
+                if (enemy == destination) { minDestance = Vector3.zero; }
                 continue;
             }
             Vector3 k = new Vector3(x, y, z);
@@ -70,7 +70,7 @@ public class Target : MonoBehaviour
             // next frame.
             if(this.destination == null)
             {
-                minDestance = new Vector3(0, 0, 0);
+                minDestance = Vector3.zero;
             }
         }
         else
