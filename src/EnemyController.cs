@@ -81,7 +81,7 @@ public class EnemyController : MonoBehaviour
         if (asr.tsil == 0) { }
         else
         {
-            gasn();
+            CheckDeath();
             dir();
             DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
         }
@@ -192,7 +192,7 @@ public class EnemyController : MonoBehaviour
             Destroy(hat, 5.5f);
         }
     }
-    void gasn()
+    void CheckDeath()
     {
         if (!IsAlive)
         {
