@@ -82,7 +82,7 @@ public class EnemyController : MonoBehaviour
         else
         {
             CheckDeath();
-            dir();
+            FindNearestTarget();
             DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
         }
         // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
@@ -94,7 +94,7 @@ public class EnemyController : MonoBehaviour
             else
             {
                 DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
-                dir();
+                FindNearestTarget();
             }
         }
         // sf measures the distance again when it picks a new point.
@@ -251,7 +251,7 @@ public class EnemyController : MonoBehaviour
             }
         }
     }
-    void dir()
+    void FindNearestTarget()
     {
         // Falls back to the first tagged object, then replaces it with the nearest one by squared
         // distance. FindGameObjectsWithTag returns an empty array, never null.
