@@ -146,7 +146,7 @@ public class EnemyController : MonoBehaviour
         se = false;
         ss.SetTrigger("ki");
         FireSound.Play();
-        kidd();
+        Shoot();
         火花.SetActive(true);
         yield return new WaitForSeconds(开枪间隔);
         se = true;
@@ -166,7 +166,7 @@ public class EnemyController : MonoBehaviour
     /// <summary>
     /// The ray starts at the bot and leans off its forward by a random spread sideways and upward.
     /// </summary>
-    void kidd()
+    void Shoot()
     {
         float asx = Random.Range(SpreadMinX, SpreadMaxX);
         float asy = Random.Range(shmy, shny);
