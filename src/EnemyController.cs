@@ -97,7 +97,7 @@ public class EnemyController : MonoBehaviour
                 FindNearestTarget();
             }
         }
-        // sf measures the distance again when it picks a new point.
+        // PickPoint measures the distance again when it picks a new point.
         DistanceToPoint = Vector3.Distance(transform.position, Points[PointIndex].transform.position);
         if (CanPatrol)
         {
@@ -107,7 +107,7 @@ public class EnemyController : MonoBehaviour
             if (timer >= 10)
             {
                 timer = 0;
-                sf();
+                PickPoint();
             }
         }
         if (asr.tsil == 0) {}
@@ -201,7 +201,7 @@ public class EnemyController : MonoBehaviour
             Destroy(ben);
         }
     }
-    void sf()
+    void PickPoint()
     {
         // The int overload of Random.Range excludes its upper bound, so this always returns 1 and
         // the else branch never runs.
