@@ -188,7 +188,7 @@ public class ZombieAgent : MonoBehaviour {
                         StatusText = "ai全部感染追击主角";
                         if (player.GetComponent<PlayerState>().IsAlive)
                         {
-                            zuj();
+                            ChasePlayer();
                         }
 
                     }
@@ -199,7 +199,7 @@ public class ZombieAgent : MonoBehaviour {
                     if (sju1 < sbbs)
                     {
                         StatusText = "主角距离小于其他ai距离开始追击主角";
-                        zuj();
+                        ChasePlayer();
 
 
                     }
@@ -213,7 +213,7 @@ public class ZombieAgent : MonoBehaviour {
                         {
                             if (ctsil <= 1)
                             {
-                                zuj();
+                                ChasePlayer();
                             }
                             else if (sbbs >= 2f)
                             {
@@ -233,7 +233,7 @@ public class ZombieAgent : MonoBehaviour {
                         }
                         else if (ctsil <= 1)
                         {
-                            zuj();
+                            ChasePlayer();
                         }
                         else if (CanReload)
                         {
@@ -262,7 +262,7 @@ public class ZombieAgent : MonoBehaviour {
             Animator.SetBool("run", false);
         }
     }
-    void zuj()
+    void ChasePlayer()
     {
         if (sju1 >= 1.5f)
         {
