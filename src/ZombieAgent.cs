@@ -249,7 +249,7 @@ public class ZombieAgent : MonoBehaviour {
                 {
                     StatusText = "主角变异开始追击ai";
                     dir();
-                    zai();
+                    ChaseTarget();
 
 
                 }
@@ -295,7 +295,7 @@ public class ZombieAgent : MonoBehaviour {
             StartCoroutine("Reloadd");
         }
     }
-    void zai()
+    void ChaseTarget()
     {
         if (sbbs >= 2f)
         {
