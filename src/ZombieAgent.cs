@@ -194,7 +194,7 @@ public class ZombieAgent : MonoBehaviour {
                     }
                     else
                     {
-                        dir();
+                        FindNearestTarget();
                     }
                     if (sju1 < sbbs)
                     {
@@ -248,7 +248,7 @@ public class ZombieAgent : MonoBehaviour {
                 else
                 {
                     StatusText = "主角变异开始追击ai";
-                    dir();
+                    FindNearestTarget();
                     ChaseTarget();
 
 
@@ -410,7 +410,7 @@ public class ZombieAgent : MonoBehaviour {
 
 
     }
-    void dir()
+    void FindNearestTarget()
     {
         // Target falls back to any stag object, and sbbs keeps its last value when nothing carries
         // the tag.
