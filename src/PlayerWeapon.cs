@@ -123,7 +123,7 @@ public class PlayerWeapon : MonoBehaviour
             }
             else { }
         }
-        else { miaos(); }
+        else { ResetRecoil(); }
         if(playerInput.Tki() && IsReady)
         {
             StartCoroutine("Stk");
@@ -137,7 +137,7 @@ public class PlayerWeapon : MonoBehaviour
     /// Zeroes the camera yaw and pitch, then the rig pitch, reading from the already-zeroed camera,
     /// so the rig ends with zero x and y as well.
     /// </summary>
-    void miaos()
+    void ResetRecoil()
     {
         RecoilPhase = 0;
         RecoilX = 0;
@@ -175,7 +175,7 @@ public class PlayerWeapon : MonoBehaviour
     /// </summary>
     IEnumerator Stk()
     {
-        miaos();
+        ResetRecoil();
         IsReady = false;
         ss.SetBool("tk", true);
         特殊攻击音效.Play();
@@ -216,7 +216,7 @@ public class PlayerWeapon : MonoBehaviour
     /// </summary>
     IEnumerator Reload()
     {
-        miaos();
+        ResetRecoil();
         rels = true;
         ss.SetBool("s2", true);
         yield return new WaitForSeconds(ReloadDelay1);
