@@ -100,7 +100,7 @@ public class PlayerWeapon : MonoBehaviour
             {
                 StartCoroutine("ki");
             }
-            else { tutu(); }
+            else { TryReload(); }
         }
         else { }
         // A name mismatch means this weapon was just switched in. That clears any stuck fire lock,
@@ -119,7 +119,7 @@ public class PlayerWeapon : MonoBehaviour
                 {
                     StartCoroutine("ki");
                 }
-                else { tutu(); }
+                else { TryReload(); }
             }
             else { }
         }
@@ -130,7 +130,7 @@ public class PlayerWeapon : MonoBehaviour
         }
         if (playerInput.Reload())
         {
-            tutu();
+            TryReload();
         }
     }
     /// <summary>
@@ -189,7 +189,7 @@ public class PlayerWeapon : MonoBehaviour
     /// Does nothing while a reload runs or when reserve is empty. dmms is the magazine count that
     /// gets applied when the reload ends.
     /// </summary>
-    void tutu()
+    void TryReload()
     {
         if(!rels && wsil.ammx != 0)
         {
