@@ -180,7 +180,7 @@ public class PlayerWeapon : MonoBehaviour
         ss.SetBool("tk", true);
         特殊攻击音效.Play();
         yield return new WaitForSeconds(特殊攻击时间1);
-        tkee();
+        SpecialStrike();
         yield return new WaitForSeconds(特殊攻击时间2);
         ss.SetBool("tk", false);
         IsReady = true;
@@ -241,7 +241,7 @@ public class PlayerWeapon : MonoBehaviour
     /// Centre-screen ray limited to 特殊攻击距离. Enemies lose a fixed 35 hp, while objectives ("dan")
     /// get a flat 500 added to the score.
     /// </summary>
-    void tkee()
+    void SpecialStrike()
     {
         Vector3 Ad = new Vector3(_camera.pixelWidth / 2, _camera.pixelHeight / 2, 100000);
         Ray ray = _camera.ScreenPointToRay(Ad);
