@@ -164,7 +164,7 @@ public class PlayerWeapon : MonoBehaviour
         IsReady = false;
         ss.SetTrigger("s1");
         开枪音效.Play();
-        kiee();
+        FireShot();
         火花.SetActive(true);
         yield return new WaitForSeconds(开枪间隔);
         IsReady = true;
@@ -278,7 +278,7 @@ public class PlayerWeapon : MonoBehaviour
     /// roughly 5 shots. Phase 1 then yaws left in 0.25 steps, phase 2 yaws right in 0.45 steps up
     /// to 1.5, and after that it returns to 0.
     /// </summary>
-    void kiee()
+    void FireShot()
     {
         // The phase checks run one after another in the same call, so a shot that changes the
         // phase also runs the new phase at once.
