@@ -34,10 +34,10 @@ public class jishiq : MonoBehaviour {
 			if(dd.CountdownFinished){
 				if(dd.ctsil <=0){
 
-					jie();
+					EndRound();
 
 				}else	if(dd.tsil <=0){
-					jie();
+					EndRound();
 				}
 			}
 
@@ -50,14 +50,14 @@ public class jishiq : MonoBehaviour {
 				ElapsedSeconds = 0;
 				Minutes+=1;//实时刷新分钟
 				if(Minutes == 3){
-					jie();//调用结束方法
+					EndRound();//调用结束方法
 				}
 			}
 		}
 	}
 
 
-	void jie(){
+	void EndRound(){
 		ResultPanel.SetActive(true);
 		TimerText.text = "3" + " : " + "00";
 		IsMatchRunning = false;
