@@ -266,7 +266,7 @@ public class WeaponExample : MonoBehaviour
 
             muzzleFlash.SetActive(true);
 
-            paoke();
+            EjectShell();
 
 
 
@@ -356,7 +356,7 @@ public class WeaponExample : MonoBehaviour
     /// Shell prefab needs a Rigidbody; it is pushed along its own forward by thrust1 and removed
     /// after 2 s.
     /// </summary>
-    private void paoke()
+    private void EjectShell()
     {
 
         GameObject shell = Instantiate(子弹壳, 子弹壳位置.position,子弹壳位置.rotation);
