@@ -27,13 +27,13 @@ public class NPC_Attacked : MonoBehaviour {
 
         if (GetObj.name == "Capsule1(Clone)")
         {
-            numAdjust(heathnum, 10);
+            TakeDamage(heathnum, 10);
             PlayHitAnimation();
 
         }
 
     }
-    void numAdjust(int health, int numDecrease)//血量减少函数
+    void TakeDamage(int health, int numDecrease)//血量减少函数
     {
         //如果血量大于0，那么每次会减少numDecrease的血量
         if (health > 0)
