@@ -119,16 +119,16 @@ public class EnemyBot : MonoBehaviour
                     {
                         if (DistanceToPlayer < DistanceToTarget)
                         {
-                            CanSeePlayer1();
+                            CanSeePlayer();
                         }
                         else
                         {
-                            CanSeePlayer();
+                            CanSeeTarget();
                         }
                     }
                     else
                     {
-                        CanSeePlayer();
+                        CanSeeTarget();
                     }
                 }
 
@@ -220,7 +220,7 @@ public class EnemyBot : MonoBehaviour
             }
         }
     }
-    private bool CanSeePlayer()
+    private bool CanSeeTarget()
     {
         Ray ray = new Ray(transform.position, Target.transform.position - transform.position);
 
@@ -252,7 +252,7 @@ public class EnemyBot : MonoBehaviour
         return false;
 
     }
-    private bool CanSeePlayer1()
+    private bool CanSeePlayer()
     {
 
         Ray ray = new Ray(transform.position, player.transform.position - transform.position);
