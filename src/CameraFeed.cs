@@ -7,14 +7,14 @@ public class CameraFeed : MonoBehaviour {
 	public string cameraName = string.Empty;
 	public GameObject displayObject;
 	void Start () {
-		StartCoroutine(Test());
+		StartCoroutine(RequestCamera());
 	}
 	
 	void Update () {
 	
 	}
 
-	IEnumerator Test(){
+	IEnumerator RequestCamera(){
 		// Waits for the permission prompt before checking the answer.
 		yield return Application.RequestUserAuthorization( UserAuthorization.WebCam);
 		if (Application.HasUserAuthorization (UserAuthorization.WebCam)) {
