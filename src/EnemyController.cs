@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class EnemyController : MonoBehaviour
 {
-    NavMeshAgent gam;
+    NavMeshAgent agent;
     public GameObject CurrentPoint;
     public float DistanceToTarget;
     public GameObject Target;
@@ -57,7 +57,7 @@ public class EnemyController : MonoBehaviour
         ben = gameObject;
         ss = gameObject.GetComponent<Animator>();
         player = GameObject.FindGameObjectWithTag("Player");
-        gam = GetComponent<NavMeshAgent>();
+        agent = GetComponent<NavMeshAgent>();
         // Points must already be sized to at least 10 in the inspector, or these assignments
         // throw.
         Points[0] = GameObject.Find("s0");
@@ -88,7 +88,7 @@ public class EnemyController : MonoBehaviour
         // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
         if (zhud && DistanceToPoint < 2f)
         {
-            gam.speed = 0;
+            agent.speed = 0;
             ss.SetBool("run", false);
             if (asr.tsil == 0){}
             else
@@ -118,7 +118,7 @@ public class EnemyController : MonoBehaviour
                 CanPatrol = false;
                 // The NavMeshAgent is disabled while engaging and enabled again once no target is
                 // within 30.
-                gam.enabled = false;
+                agent.enabled = false;
                 ss.SetBool("run", false);
                 gameObject.transform.LookAt(Target.transform);
                 if (se && ammee)
@@ -132,11 +132,11 @@ public class EnemyController : MonoBehaviour
                     StartCoroutine("rell");
                 }
             }
-            else if (zhud) { CanPatrol = false; gam.enabled = true; }
+            else if (zhud) { CanPatrol = false; agent.enabled = true; }
             else
             {
                 CanPatrol = true;
-                gam.enabled = true;
+                agent.enabled = true;
             }
         }
     }
@@ -216,17 +216,17 @@ public class EnemyController : MonoBehaviour
             DistanceToPoint = Vector3.Distance(transform.position, CurrentPoint.transform.position);
             if (DistanceToPoint >= 2f)
             {
-                gam.speed = 3.5f;
+                agent.speed = 3.5f;
                 CanPatrol = false;
                 gameObject.transform.LookAt(CurrentPoint.transform);
-                gam.SetDestination(CurrentPoint.transform.position);
+                agent.SetDestination(CurrentPoint.transform.position);
                 ss.SetBool("run", true);
                 dbug = "go jcd";
             }
             else if (DistanceToPoint < 2f)
             {
                 ss.SetBool("run", false);
-                gam.speed = 0;
+                agent.speed = 0;
                 dbug = "yes jcd";
             }
         }
@@ -238,15 +238,15 @@ public class EnemyController : MonoBehaviour
             if (DistanceToPoint >= 2f)
             {
                 CanPatrol = false;
-                gam.speed = 3.5f;
+                agent.speed = 3.5f;
                 gameObject.transform.LookAt(CurrentPoint.transform);
-                gam.SetDestination(CurrentPoint.transform.position);
+                agent.SetDestination(CurrentPoint.transform.position);
                 ss.SetBool("run", true);
             }
             else
             {
                 CanPatrol = true;
-                gam.speed = 0;
+                agent.speed = 0;
                 ss.SetBool("run", false);
             }
         }
