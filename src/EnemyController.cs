@@ -26,7 +26,7 @@ public class EnemyController : MonoBehaviour
     public float SightDistance;
     public bool CanPatrol = true;
     public bool IsAlive = true;
-    GameObject ben;
+    GameObject ownObject;
     bool se = true;
     Animator ss;
     bool ammee = true;
@@ -54,7 +54,7 @@ public class EnemyController : MonoBehaviour
     {
         ModeObject = GameObject.Find("moshi");
         timer = 8f;
-        ben = gameObject;
+        ownObject = gameObject;
         ss = gameObject.GetComponent<Animator>();
         player = GameObject.FindGameObjectWithTag("Player");
         agent = GetComponent<NavMeshAgent>();
@@ -197,8 +197,8 @@ public class EnemyController : MonoBehaviour
         if (!IsAlive)
         {
             // Destroy takes effect at the end of the frame.
-            Instantiate(CorpsePrefab, ben.transform.position, ben.transform.rotation);
-            Destroy(ben);
+            Instantiate(CorpsePrefab, ownObject.transform.position, ownObject.transform.rotation);
+            Destroy(ownObject);
         }
     }
     void PickPoint()
