@@ -28,7 +28,7 @@ public class EnemyController : MonoBehaviour
     public bool IsAlive = true;
     GameObject ownObject;
     bool se = true;
-    Animator ss;
+    Animator animator;
     bool ammee = true;
     public GameObject CorpsePrefab;
     bool zhud;
@@ -55,7 +55,7 @@ public class EnemyController : MonoBehaviour
         ModeObject = GameObject.Find("moshi");
         timer = 8f;
         ownObject = gameObject;
-        ss = gameObject.GetComponent<Animator>();
+        animator = gameObject.GetComponent<Animator>();
         player = GameObject.FindGameObjectWithTag("Player");
         agent = GetComponent<NavMeshAgent>();
         // Points must already be sized to at least 10 in the inspector, or these assignments
@@ -89,7 +89,7 @@ public class EnemyController : MonoBehaviour
         if (zhud && DistanceToPoint < 2f)
         {
             agent.speed = 0;
-            ss.SetBool("run", false);
+            animator.SetBool("run", false);
             if (asr.tsil == 0){}
             else
             {
@@ -119,7 +119,7 @@ public class EnemyController : MonoBehaviour
                 // The NavMeshAgent is disabled while engaging and enabled again once no target is
                 // within 30.
                 agent.enabled = false;
-                ss.SetBool("run", false);
+                animator.SetBool("run", false);
                 gameObject.transform.LookAt(Target.transform);
                 if (se && ammee)
                 {
@@ -144,7 +144,7 @@ public class EnemyController : MonoBehaviour
     {
         amme = amme - 1;
         se = false;
-        ss.SetTrigger("ki");
+        animator.SetTrigger("ki");
         FireSound.Play();
         Shoot();
         火花.SetActive(true);
@@ -155,10 +155,10 @@ public class EnemyController : MonoBehaviour
     {
         se = false;
         ammee = false;
-        ss.SetBool("rel", true);
+        animator.SetBool("rel", true);
         ReloadSound.Play();
         yield return new WaitForSeconds(2.8f);
-        ss.SetBool("rel", false);
+        animator.SetBool("rel", false);
         amme = 30;
         se = true;
         ammee = true;
@@ -220,12 +220,12 @@ public class EnemyController : MonoBehaviour
                 CanPatrol = false;
                 gameObject.transform.LookAt(CurrentPoint.transform);
                 agent.SetDestination(CurrentPoint.transform.position);
-                ss.SetBool("run", true);
+                animator.SetBool("run", true);
                 dbug = "go jcd";
             }
             else if (DistanceToPoint < 2f)
             {
-                ss.SetBool("run", false);
+                animator.SetBool("run", false);
                 agent.speed = 0;
                 dbug = "yes jcd";
             }
@@ -241,13 +241,13 @@ public class EnemyController : MonoBehaviour
                 agent.speed = 3.5f;
                 gameObject.transform.LookAt(CurrentPoint.transform);
                 agent.SetDestination(CurrentPoint.transform.position);
-                ss.SetBool("run", true);
+                animator.SetBool("run", true);
             }
             else
             {
                 CanPatrol = true;
                 agent.speed = 0;
-                ss.SetBool("run", false);
+                animator.SetBool("run", false);
             }
         }
     }
