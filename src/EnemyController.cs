@@ -27,7 +27,7 @@ public class EnemyController : MonoBehaviour
     public bool CanPatrol = true;
     public bool IsAlive = true;
     GameObject ownObject;
-    bool se = true;
+    bool canFire = true;
     Animator animator;
     bool ammee = true;
     public GameObject CorpsePrefab;
@@ -121,7 +121,7 @@ public class EnemyController : MonoBehaviour
                 agent.enabled = false;
                 animator.SetBool("run", false);
                 gameObject.transform.LookAt(Target.transform);
-                if (se && ammee)
+                if (canFire && ammee)
                 {
                     StartCoroutine("kii");
                 }
@@ -143,24 +143,24 @@ public class EnemyController : MonoBehaviour
     IEnumerator kii()
     {
         amme = amme - 1;
-        se = false;
+        canFire = false;
         animator.SetTrigger("ki");
         FireSound.Play();
         Shoot();
         火花.SetActive(true);
         yield return new WaitForSeconds(开枪间隔);
-        se = true;
+        canFire = true;
     }
     IEnumerator rell()
     {
-        se = false;
+        canFire = false;
         ammee = false;
         animator.SetBool("rel", true);
         ReloadSound.Play();
         yield return new WaitForSeconds(2.8f);
         animator.SetBool("rel", false);
         amme = 30;
-        se = true;
+        canFire = true;
         ammee = true;
     }
     /// <summary>
