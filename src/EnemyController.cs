@@ -29,7 +29,7 @@ public class EnemyController : MonoBehaviour
     GameObject ownObject;
     bool canFire = true;
     Animator animator;
-    bool ammee = true;
+    bool notReloading = true;
     public GameObject CorpsePrefab;
     bool zhud;
     public string dbug;
@@ -121,13 +121,13 @@ public class EnemyController : MonoBehaviour
                 agent.enabled = false;
                 animator.SetBool("run", false);
                 gameObject.transform.LookAt(Target.transform);
-                if (canFire && ammee)
+                if (canFire && notReloading)
                 {
                     StartCoroutine("kii");
                 }
                 // Reloads once amme drops below zero, meaning one shot past empty, and refills to
                 // 30.
-                if (amme < 0 && ammee)
+                if (amme < 0 && notReloading)
                 {
                     StartCoroutine("rell");
                 }
@@ -154,14 +154,14 @@ public class EnemyController : MonoBehaviour
     IEnumerator rell()
     {
         canFire = false;
-        ammee = false;
+        notReloading = false;
         animator.SetBool("rel", true);
         ReloadSound.Play();
         yield return new WaitForSeconds(2.8f);
         animator.SetBool("rel", false);
         amme = 30;
         canFire = true;
-        ammee = true;
+        notReloading = true;
     }
     /// <summary>
     /// The ray starts at the bot and leans off its forward by a random spread sideways and upward.
