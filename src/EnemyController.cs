@@ -31,7 +31,7 @@ public class EnemyController : MonoBehaviour
     Animator animator;
     bool notReloading = true;
     public GameObject CorpsePrefab;
-    bool zhud;
+    bool holdsPoint;
     public string dbug;
     public GameObject ModeObject;
     public GameObject shexian;
@@ -86,7 +86,7 @@ public class EnemyController : MonoBehaviour
             DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
         }
         // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
-        if (zhud && DistanceToPoint < 2f)
+        if (holdsPoint && DistanceToPoint < 2f)
         {
             agent.speed = 0;
             animator.SetBool("run", false);
@@ -132,7 +132,7 @@ public class EnemyController : MonoBehaviour
                     StartCoroutine("rell");
                 }
             }
-            else if (zhud) { CanPatrol = false; agent.enabled = true; }
+            else if (holdsPoint) { CanPatrol = false; agent.enabled = true; }
             else
             {
                 CanPatrol = true;
@@ -209,7 +209,7 @@ public class EnemyController : MonoBehaviour
         if (Staa == 1)
         {
             dbug = "我在守点";
-            zhud = true;
+            holdsPoint = true;
             // Sdee must not exceed the filled length of Points.
             PointIndex = Random.Range(0, Sdee);
             CurrentPoint = Points[PointIndex];
