@@ -9,7 +9,7 @@ using UnityEngine.AI;
 /// </summary>
 public class ZombieAgent : MonoBehaviour {
     
-    NavMeshAgent gam;
+    NavMeshAgent agent;
     public float MaxChaseDistance;
     public GameObject Target;
    
@@ -66,7 +66,7 @@ public class ZombieAgent : MonoBehaviour {
         SpawnPoints[9] = GameObject.Find("m9");
         RoundObject = GameObject.Find("moshi");
         player = GameObject.FindGameObjectWithTag("Player");
-        gam = GetComponent<NavMeshAgent>();
+        agent = GetComponent<NavMeshAgent>();
         Target = gameObject;
     }
     
@@ -101,7 +101,7 @@ public class ZombieAgent : MonoBehaviour {
 
                     {
                         HealthStage = 0;
-                        gam.enabled = false;
+                        agent.enabled = false;
                         // Range(1, 10) yields 1 to 9, so SpawnPoints[0] is never used for a
                         // respawn.
                         int dd = Random.Range(1, 10);
@@ -141,7 +141,7 @@ public class ZombieAgent : MonoBehaviour {
                     }
                     else if(HealthStage == 2)
                     {
-                        gam.enabled = false;
+                        agent.enabled = false;
                         RoundManager dd =RoundObject.GetComponent<RoundManager>();
                         // Stage 2 death removes one from RoundManager.tsil, which jishiq uses to
                         // end the round at zero.
@@ -166,7 +166,7 @@ public class ZombieAgent : MonoBehaviour {
             }
             else if (!player.GetComponent<PlayerState>().IsAlive && RoundObject.GetComponent<RoundManager>().ctsil == 0)
             {
-                gam.enabled = false;
+                agent.enabled = false;
                 Animator.SetBool("run", false);
             }
             else
@@ -218,14 +218,14 @@ public class ZombieAgent : MonoBehaviour {
                             else if (sbbs >= 2f)
                             {
 
-                                gam.enabled = true;
-                                gam.SetDestination(Target.transform.position);
+                                agent.enabled = true;
+                                agent.SetDestination(Target.transform.position);
                                 Animator.SetBool("run", true);
                             }
                             else if (CanReload)
                             {
 
-                                gam.enabled = false;
+                                agent.enabled = false;
                                 Animator.SetBool("run", false);
                                 StartCoroutine("Reload");
                             }
@@ -238,7 +238,7 @@ public class ZombieAgent : MonoBehaviour {
                         else if (CanReload)
                         {
 
-                            gam.enabled = false;
+                            agent.enabled = false;
                             Animator.SetBool("run", false);
                             StartCoroutine("Reload");
                         }
@@ -258,7 +258,7 @@ public class ZombieAgent : MonoBehaviour {
         }
         else
         {
-            gam.enabled = false;
+            agent.enabled = false;
             Animator.SetBool("run", false);
         }
     }
@@ -273,24 +273,24 @@ public class ZombieAgent : MonoBehaviour {
             // agents wind up before dashing.
             if (fed.IsName("Base Layer.run"))
             {
-                gam.speed = 6.5f;
+                agent.speed = 6.5f;
 
             }
             else
             {
-                gam.speed = 0.5f;
+                agent.speed = 0.5f;
             }
 
 
 
-            gam.enabled = true;
-            gam.SetDestination(player.transform.position);
+            agent.enabled = true;
+            agent.SetDestination(player.transform.position);
 
         }
         else if (CanReload)
         {
 
-            gam.enabled = false;
+            agent.enabled = false;
             Animator.SetBool("run", false);
             StartCoroutine("Reloadd");
         }
@@ -300,8 +300,8 @@ public class ZombieAgent : MonoBehaviour {
         if (sbbs >= 2f)
         {
 
-            gam.enabled = true;
-            gam.SetDestination(Target.transform.position);
+            agent.enabled = true;
+            agent.SetDestination(Target.transform.position);
             Animator.SetBool("run", true);
         }
         else if (CanReload)
@@ -325,7 +325,7 @@ public class ZombieAgent : MonoBehaviour {
 
             yield return new WaitForSeconds(0.1f);
             Animator.SetTrigger("ki");
-            gam.enabled = false;
+            agent.enabled = false;
 
 
             CanReload = false;
