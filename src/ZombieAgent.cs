@@ -21,7 +21,7 @@ public class ZombieAgent : MonoBehaviour {
 
     private GameObject player;
 
-    private float sju1;
+    private float playerDistance;
 
     public Animator Animator;
 
@@ -174,9 +174,9 @@ public class ZombieAgent : MonoBehaviour {
                 // ctsil is read from RoundManager each frame; one or less means every bot is
                 // infected and the player is the only target.
                 ctsil = RoundObject.GetComponent<RoundManager>().ctsil;
-                // sju1 is the distance to the player, sbbs to the nearest tagged target; the
+                // playerDistance is the distance to the player, sbbs to the nearest tagged target; the
                 // closer one is chased.
-                sju1 = Vector3.Distance(transform.position, player.transform.position);
+                playerDistance = Vector3.Distance(transform.position, player.transform.position);
                 if (!player.GetComponent<PlayerState>().IsAlive)
                 {
                     ChaseEnabled = false;
@@ -196,7 +196,7 @@ public class ZombieAgent : MonoBehaviour {
                     {
                         FindNearestTarget();
                     }
-                    if (sju1 < sbbs)
+                    if (playerDistance < sbbs)
                     {
                         StatusText = "主角距离小于其他ai距离开始追击主角";
                         ChasePlayer();
@@ -264,7 +264,7 @@ public class ZombieAgent : MonoBehaviour {
     }
     void ChasePlayer()
     {
-        if (sju1 >= 1.5f)
+        if (playerDistance >= 1.5f)
         {
 
             Animator.SetBool("run", true);
@@ -370,7 +370,7 @@ public class ZombieAgent : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         // The strike checks distance again after 0.5 seconds, so the player can escape by moving
         // beyond 1.5 units.
-        if (sju1<=1.5f)
+        if (playerDistance<=1.5f)
         {
             // A living player is made not alive by one hit, and ctee is cleared on RoundManager; a
             // VIP loses 500 health instead.
@@ -378,7 +378,7 @@ public class ZombieAgent : MonoBehaviour {
             {
                 player.GetComponent<PlayerState>().IsAlive = false;
                 CanReload = true;
-                sju1 = 0;
+                playerDistance = 0;
                 ChaseEnabled = false;
                 RoundManager dd = RoundObject.GetComponent<RoundManager>();
                 dd.ctee = false;
@@ -391,7 +391,7 @@ public class ZombieAgent : MonoBehaviour {
 
                 yield return new WaitForSeconds(2.5f);
                 CanReload = true;
-                sju1 = 0;
+                playerDistance = 0;
 
             }
 
