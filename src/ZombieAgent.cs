@@ -25,7 +25,7 @@ public class ZombieAgent : MonoBehaviour {
 
     public Animator Animator;
 
-    private float sbbs;
+    private float targetDistance;
     public bool CanReload = true;
     public GameObject RoundObject;
     public int ctsil;
@@ -174,7 +174,7 @@ public class ZombieAgent : MonoBehaviour {
                 // ctsil is read from RoundManager each frame; one or less means every bot is
                 // infected and the player is the only target.
                 ctsil = RoundObject.GetComponent<RoundManager>().ctsil;
-                // playerDistance is the distance to the player, sbbs to the nearest tagged target; the
+                // playerDistance is the distance to the player, targetDistance to the nearest tagged target; the
                 // closer one is chased.
                 playerDistance = Vector3.Distance(transform.position, player.transform.position);
                 if (!player.GetComponent<PlayerState>().IsAlive)
@@ -196,7 +196,7 @@ public class ZombieAgent : MonoBehaviour {
                     {
                         FindNearestTarget();
                     }
-                    if (playerDistance < sbbs)
+                    if (playerDistance < targetDistance)
                     {
                         StatusText = "主角距离小于其他ai距离开始追击主角";
                         ChasePlayer();
@@ -209,13 +209,13 @@ public class ZombieAgent : MonoBehaviour {
 
                         // Closer than 2 units, the agent stops and attacks through Reload instead
                         // of moving.
-                        if (sbbs >= 2f)
+                        if (targetDistance >= 2f)
                         {
                             if (ctsil <= 1)
                             {
                                 ChasePlayer();
                             }
-                            else if (sbbs >= 2f)
+                            else if (targetDistance >= 2f)
                             {
 
                                 agent.enabled = true;
@@ -297,7 +297,7 @@ public class ZombieAgent : MonoBehaviour {
     }
     void ChaseTarget()
     {
-        if (sbbs >= 2f)
+        if (targetDistance >= 2f)
         {
 
             agent.enabled = true;
@@ -333,7 +333,7 @@ public class ZombieAgent : MonoBehaviour {
 
             // The hit lands only when the target is still within 3.5 units after the 0.3 second
             // windup; each killt hit removes 1500 health.
-            if (sbbs < 3.5)
+            if (targetDistance < 3.5)
             {
                 if (Target.name.Contains("killt"))
                 {
@@ -348,7 +348,7 @@ public class ZombieAgent : MonoBehaviour {
                     Target.GetComponent<GhostState>().isPlayerSafe = false;
                     yield return new WaitForSeconds(0.5f);
 
-                    sbbs = 0;
+                    targetDistance = 0;
                     yield return new WaitForSeconds(0.2f);
                     CanReload = true;
                     pop = true;
@@ -412,7 +412,7 @@ public class ZombieAgent : MonoBehaviour {
     }
     void FindNearestTarget()
     {
-        // Target falls back to any stag object, and sbbs keeps its last value when nothing carries
+        // Target falls back to any stag object, and targetDistance keeps its last value when nothing carries
         // the tag.
         Target = GameObject.FindWithTag(stag); ;
         if (GameObject.FindGameObjectsWithTag(stag) != null) //监测是否有某tag的对象存在
@@ -430,7 +430,7 @@ public class ZombieAgent : MonoBehaviour {
                 if (cede < distance)
                 { //若行进过程中发现新目标机器人，对其进行追赶
                     Target = go;
-                    sbbs = Vector3.Distance(transform.position, go.transform.position);
+                    targetDistance = Vector3.Distance(transform.position, go.transform.position);
                     distance = cede;
                 }
             }
