@@ -34,7 +34,7 @@ public class ZombieAgent : MonoBehaviour {
     public float Health;
 
     
-    private bool ovee;
+    private bool deathHandled;
     public GameObject[] SpawnPoints;
     public GameObject NormalGhostPrefab;
     public GameObject MutantGhostPrefab;
@@ -90,13 +90,13 @@ public class ZombieAgent : MonoBehaviour {
             {
                 LeftAnimator.SetBool("s", false);
                 RightAnimator.SetBool("s", false);
-                // ovee makes the death handling run once even though Health stays at or below
+                // deathHandled makes the death handling run once even though Health stays at or below
                 // zero.
-                if (!ovee)
+                if (!deathHandled)
                 {
                     gameObject.tag = "over";
                     gameObject.transform.GetComponent<Collider>().enabled = false;
-                    ovee = true;
+                    deathHandled = true;
                     if (HealthStage == 1)
 
                     {
