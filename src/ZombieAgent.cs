@@ -46,7 +46,7 @@ public class ZombieAgent : MonoBehaviour {
     GameObject mark;
     public GameObject gget;
 
-    bool pop = true;
+    bool strikeReady = true;
     public GameObject overe;
 
     void Start()
@@ -315,12 +315,12 @@ public class ZombieAgent : MonoBehaviour {
 
     IEnumerator Reload()
     {
-        // pop blocks a second Reload while one is running; it is reset when the strike is over,
+        // strikeReady blocks a second Reload while one is running; it is reset when the strike is over,
         // whether it infected a ghost, hit a killt or missed.
-        if (pop)
+        if (strikeReady)
         {
 
-            pop = false;
+            strikeReady = false;
             gameObject.transform.LookAt(Target.transform);
 
             yield return new WaitForSeconds(0.1f);
@@ -351,11 +351,11 @@ public class ZombieAgent : MonoBehaviour {
                     targetDistance = 0;
                     yield return new WaitForSeconds(0.2f);
                     CanReload = true;
-                    pop = true;
+                    strikeReady = true;
                 }
             }
             CanReload = true;
-            pop = true;
+            strikeReady = true;
 
 
         }
