@@ -16,9 +16,7 @@ public class EnemyBot : MonoBehaviour
     public int RandomSpot;
     public GameObject player;
     public float AttackRange;
-    GameObject ownObject;
     Animator animator;
-    string lastHitName;
     public float SpreadXMin;//x
     public float SpreadXMax;
     public float SpreadYMin;//y
@@ -47,7 +45,6 @@ public class EnemyBot : MonoBehaviour
     {
         Controller = GameObject.Find("FE");
         timer = 8.0f;
-        ownObject = gameObject;
         animator = gameObject.GetComponent<Animator>();
         agent = GetComponent<NavMeshAgent>();
         // A bot hunting "t" patrols the s0 to s12 objects and one hunting "ct" patrols m0 to m12.
@@ -369,7 +366,6 @@ public class EnemyBot : MonoBehaviour
             return;
         }
         GameObject hitObject = hitInfo.collider.gameObject;
-        lastHitName = hitObject.name;
         string hitTag = hitObject.tag;
         if (hitTag == TargetTag)
         {
@@ -410,7 +406,6 @@ public class EnemyBot : MonoBehaviour
             return;
         }
         GameObject hitObject = hitInfo.collider.gameObject;
-        lastHitName = hitObject.name;
         string hitTag = hitObject.tag;
         if (hitTag == "Player")
         {

@@ -22,7 +22,6 @@ public class GhostState : MonoBehaviour
 
 
 
-    GameObject currentTarget;
     public GameObject nearestTarget;
 
 
@@ -170,18 +169,15 @@ public class GhostState : MonoBehaviour
             {
                 if (nearestDistance < playerDistance)
                 {
-                    currentTarget = nearestTarget;
                     AttackTarget();
                 }
                 else
                 {
-                    currentTarget = player;
                     AttackPlayer();
                 }
             }
             else
             {
-                currentTarget = nearestTarget;
                 AttackTarget();
             }
 

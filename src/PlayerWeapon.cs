@@ -35,7 +35,6 @@ public class PlayerWeapon : MonoBehaviour
     public int ammd2 = 1;
     Camera _camera;
     public int ctsil;
-    GameObject sddd;
     public GameObject hens1;
     public GameObject hens2;
     public GameObject hens3;
@@ -260,7 +259,6 @@ public class PlayerWeapon : MonoBehaviour
             else if (great == "dan")
             {
                 DanHitSound.Play();
-                sddd = weee;
                 ub.GetComponent<ObjectiveSequencer>().ammd1 += 500;
             }
             else
@@ -361,7 +359,6 @@ public class PlayerWeapon : MonoBehaviour
                         GameObject hat = Instantiate(wsil.喷血, hit.point, Quaternion.identity);
                         hat.transform.LookAt(hit.point - hit.normal);
                         Destroy(hat, 2.5f);
-                        sddd = wee;
                         wee.GetComponent<ZombieAgent>().Health -= Damage;
                         wee.GetComponent<ZombieAgent>().HealthStage = 1;
                         wee.GetComponent<ZombieAgent>().IsMutated = true;
@@ -381,7 +378,6 @@ public class PlayerWeapon : MonoBehaviour
                     }
                     else if (great == "dan")
                     {
-                        sddd = wee;
                         ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                     }
                     else if (great == "ct") { continue; }
@@ -424,7 +420,6 @@ public class PlayerWeapon : MonoBehaviour
                 }
                 else if (great == "dan")
                 {
-                    sddd = wee;
                     ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                 }
                 else if (great == "ct") { }
