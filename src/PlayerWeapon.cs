@@ -12,7 +12,7 @@ public class PlayerWeapon : MonoBehaviour
 {
     private FP_Input playerInput;
     public float StartTime;
-    Animator ss;
+    Animator animator;
     public float 特殊攻击时间1;
     public float 特殊攻击时间2;
     public float 特殊攻击距离;
@@ -75,7 +75,7 @@ public class PlayerWeapon : MonoBehaviour
         ub = GameObject.Find("Canvass");
         GameObject capsule2 = GameObject.Find("d2");
         GameObject capsule3 = GameObject.Find("d3");
-        ss = gameObject.GetComponent<Animator>();
+        animator = gameObject.GetComponent<Animator>();
         dm1 = capsule.GetComponent<Animator>();
         dm2 = capsule2.GetComponent<Animator>();
         dm3 = capsule3.GetComponent<Animator>();
@@ -161,7 +161,7 @@ public class PlayerWeapon : MonoBehaviour
     {
         wsil.fmms--;
         IsReady = false;
-        ss.SetTrigger("s1");
+        animator.SetTrigger("s1");
         开枪音效.Play();
         FireShot();
         火花.SetActive(true);
@@ -176,12 +176,12 @@ public class PlayerWeapon : MonoBehaviour
     {
         ResetRecoil();
         IsReady = false;
-        ss.SetBool("tk", true);
+        animator.SetBool("tk", true);
         特殊攻击音效.Play();
         yield return new WaitForSeconds(特殊攻击时间1);
         SpecialStrike();
         yield return new WaitForSeconds(特殊攻击时间2);
-        ss.SetBool("tk", false);
+        animator.SetBool("tk", false);
         IsReady = true;
     }
     /// <summary>
@@ -217,7 +217,7 @@ public class PlayerWeapon : MonoBehaviour
     {
         ResetRecoil();
         rels = true;
-        ss.SetBool("s2", true);
+        animator.SetBool("s2", true);
         yield return new WaitForSeconds(ReloadDelay1);
         ReloadSound1.Play();
         yield return new WaitForSeconds(ReloadDelay2);
@@ -225,13 +225,13 @@ public class PlayerWeapon : MonoBehaviour
         yield return new WaitForSeconds(ReloadDelay3);
         ReloadSound3.Play();
         yield return new WaitForSeconds(ReloadDelay4);
-        ss.SetBool("s2", false);
+        animator.SetBool("s2", false);
         wsil.fmms = wsil.dmms;
         rels = false;
     }
     IEnumerator Reloadd()
     {
-        ss.SetTrigger("s2");
+        animator.SetTrigger("s2");
         ReloadSound2.Play();
         yield return new WaitForSeconds(0.2f);
         yield return new WaitForSeconds(0.4f);
