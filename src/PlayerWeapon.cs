@@ -45,7 +45,7 @@ public class PlayerWeapon : MonoBehaviour
     public float ammd1;
     public float Damage;
     public GameObject sname;
-    GameObject ub;
+    GameObject canvasObject;
     public GameObject CameraRig;
     public GameObject CameraObject;
     public float RecoilX;
@@ -72,7 +72,7 @@ public class PlayerWeapon : MonoBehaviour
         wsil.fmms = wsil.amms;
         StartTime = Time.time;
         GameObject capsule = GameObject.Find("d1");
-        ub = GameObject.Find("Canvass");
+        canvasObject = GameObject.Find("Canvass");
         GameObject capsule2 = GameObject.Find("d2");
         GameObject capsule3 = GameObject.Find("d3");
         animator = gameObject.GetComponent<Animator>();
@@ -259,7 +259,7 @@ public class PlayerWeapon : MonoBehaviour
             else if (great == "dan")
             {
                 DanHitSound.Play();
-                ub.GetComponent<ObjectiveSequencer>().ammd1 += 500;
+                canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += 500;
             }
             else
             {
@@ -362,7 +362,7 @@ public class PlayerWeapon : MonoBehaviour
                         wee.GetComponent<ZombieAgent>().Health -= Damage;
                         wee.GetComponent<ZombieAgent>().HealthStage = 1;
                         wee.GetComponent<ZombieAgent>().IsMutated = true;
-                        ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
+                        canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                         Animator wix1 = wee.GetComponent<Animator>();
                         wix1.SetTrigger("gut");
                         // The pellet that takes Health to zero or below posts the one kill feed
@@ -378,7 +378,7 @@ public class PlayerWeapon : MonoBehaviour
                     }
                     else if (great == "dan")
                     {
-                        ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
+                        canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                     }
                     else if (great == "ct") { continue; }
                     else if (great == "Asdn")
@@ -420,7 +420,7 @@ public class PlayerWeapon : MonoBehaviour
                 }
                 else if (great == "dan")
                 {
-                    ub.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
+                    canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                 }
                 else if (great == "ct") { }
                 else if (great == "Asdn")
