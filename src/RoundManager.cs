@@ -39,7 +39,7 @@ public class RoundManager : MonoBehaviour {
     public GameObject BossPrefab;
     public GameObject textt;
 
-    bool dc = true;
+    bool atFirstSpawn = true;
     public int SpawnPhase = 1;
     void Start()
     {
@@ -59,11 +59,11 @@ public class RoundManager : MonoBehaviour {
                 GameObject clone2 = GameObject.Find("Plend");
                 clone.transform.position = clone2.transform.position;
                 ctsil++;
-                // dc alternates between renm1 and renm2, so odd spawns go to one side and even
+                // atFirstSpawn alternates between renm1 and renm2, so odd spawns go to one side and even
                 // spawns to the other.
-                if (dc)
+                if (atFirstSpawn)
                 {
-                    dc = false;
+                    atFirstSpawn = false;
                     GameObject clone3 = Instantiate(GhostPrefab, renm1.transform.position, renm1.transform.rotation);
                     // ctte is indexed ctsil - 1 after the increment, so slots 0 to 14 are filled
                     // and ctte needs at least 15 entries.
@@ -81,7 +81,7 @@ public class RoundManager : MonoBehaviour {
                 }
                 else
                 {
-                    dc = true;
+                    atFirstSpawn = true;
                     GameObject clone3 = Instantiate(GhostPrefab, renm2.transform.position, renm2.transform.rotation);
                     ctte[ctsil - 1] = clone3;
                     SpawnOffsetB += 1.5f;
