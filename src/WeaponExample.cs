@@ -68,7 +68,7 @@ public class WeaponExample : MonoBehaviour
 
 
 
-    private int ammo;
+    private int magazineSize;
 
 	private float delay;
 
@@ -85,13 +85,13 @@ public class WeaponExample : MonoBehaviour
     void Start()
 
     {
-        // ammoCount is the live round count; ammo keeps the starting count as magazine capacity
+        // ammoCount is the live round count; magazineSize keeps the starting count as magazine capacity
         // for refills and the slider range.
-        ammo = ammoCount;
+        magazineSize = ammoCount;
 
         isAiming = false;
 
-        slider.maxValue = ammo;
+        slider.maxValue = magazineSize;
     }
 
 
@@ -223,7 +223,7 @@ public class WeaponExample : MonoBehaviour
 
 
         // Manual reload only when not already reloading and the magazine is below capacity.
-        if (playerInput.Reload() && !reloading && ammoCount < ammo)
+        if (playerInput.Reload() && !reloading && ammoCount < magazineSize)
 
         {
 
@@ -392,7 +392,7 @@ public class WeaponExample : MonoBehaviour
 
         yield return new WaitForSeconds(reloadTime);
 
-        ammoCount = ammo;
+        ammoCount = magazineSize;
 
 
 
