@@ -8,7 +8,7 @@ public class Target : MonoBehaviour
     /// </summary>
     public static Target Instance;
     private GameObject[] enemy;
-    private Vector3 minDestance;
+    private Vector3 nearestOffset;
      /// <summary>
      /// Persists across frames and resets only when no enemy is kept.
      /// </summary>
@@ -35,7 +35,7 @@ public class Target : MonoBehaviour
             float forwardAngle = Vector3.Angle(-source.transform.forward, enemyPosi);
             if (forwardAngle > 10f)
             {
-                if (enemy == destination) { minDestance = Vector3.zero; }
+                if (enemy == destination) { nearestOffset = Vector3.zero; }
                 continue;
             }
             float x = source.position.x - enemy.transform.position.x;
@@ -44,7 +44,7 @@ public class Target : MonoBehaviour
             // Only the z difference is limited, not full distance.
             if (z > 500)
             {
-                if (enemy == destination) { minDestance = Vector3.zero; }
+                if (enemy == destination) { nearestOffset = Vector3.zero; }
                 continue;
             }
             Vector3 k = new Vector3(x, y, z);
@@ -53,16 +53,16 @@ public class Target : MonoBehaviour
             if (realtiveDestance < minDes)
             {
                 minDes = realtiveDestance;
-                minDestance = k;
+                nearestOffset = k;
                 destination = enemy;
             }
         }
         // Scales the offset so the marker lands on the source-to-enemy line at its own z: source z
         // 0, marker z 5, enemy z 20 gives 0.25.
-        float predictTar = (source.position.z - transform.position.z) / minDestance.z;
-        if (minDestance != Vector3.zero)
+        float predictTar = (source.position.z - transform.position.z) / nearestOffset.z;
+        if (nearestOffset != Vector3.zero)
         {
-            Vector3 destination = new Vector3(source.position.x - minDestance.x * predictTar, source.position.y - minDestance.y * predictTar,transform.position.z
+            Vector3 destination = new Vector3(source.position.x - nearestOffset.x * predictTar, source.position.y - nearestOffset.y * predictTar,transform.position.z
                 );
             // At most 0.5 units per frame, so speed depends on frame rate.
             transform.position = Vector3.MoveTowards(transform.position, destination, 0.5f);
@@ -70,7 +70,7 @@ public class Target : MonoBehaviour
             // next frame.
             if(this.destination == null)
             {
-                minDestance = Vector3.zero;
+                nearestOffset = Vector3.zero;
             }
         }
         else
