@@ -12,7 +12,7 @@ public class Target : MonoBehaviour
      /// <summary>
      /// Persists across frames and resets only when no enemy is kept.
      /// </summary>
-     float minDes = float.MaxValue;
+     float nearestSqrDistance = float.MaxValue;
     private void Awake()
     {
         if (Instance == null)
@@ -50,9 +50,9 @@ public class Target : MonoBehaviour
             Vector3 k = new Vector3(x, y, z);
             // Enemies are ranked by squared distance from source.
             float realtiveDestance = k.sqrMagnitude;
-            if (realtiveDestance < minDes)
+            if (realtiveDestance < nearestSqrDistance)
             {
-                minDes = realtiveDestance;
+                nearestSqrDistance = realtiveDestance;
                 nearestOffset = k;
                 destination = enemy;
             }
@@ -75,7 +75,7 @@ public class Target : MonoBehaviour
         }
         else
         {
-            minDes = float.MaxValue;
+            nearestSqrDistance = float.MaxValue;
             destination = null;
         }
     }
