@@ -7,7 +7,7 @@ public class Target : MonoBehaviour
     /// Single instance; a later copy destroys its whole GameObject.
     /// </summary>
     public static Target Instance;
-    private GameObject[] enemy;
+    private GameObject[] enemies;
     private Vector3 nearestOffset;
      /// <summary>
      /// Persists across frames and resets only when no enemy is kept.
@@ -26,8 +26,8 @@ public class Target : MonoBehaviour
     }
     void Update()
     {
-        enemy = GameObject.FindGameObjectsWithTag("Enemy");
-        foreach (GameObject enemy in enemy)
+        enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        foreach (GameObject enemy in enemies)
         {
             Vector3 enemyPosi = source.position - enemy.transform.position;
             // Keeps only enemies within 10 degrees of source's forward; the chosen one is dropped
