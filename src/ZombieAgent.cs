@@ -104,37 +104,37 @@ public class ZombieAgent : MonoBehaviour {
                         agent.enabled = false;
                         // Range(1, 10) yields 1 to 9, so SpawnPoints[0] is never used for a
                         // respawn.
-                        int dd = Random.Range(1, 10);
+                        int spawnIndex = Random.Range(1, 10);
                         if (终结)
                         {
                             // Stage 1 death respawns a replacement, 6000 health when 终结 is set and
                             // 2000 otherwise, tagged "t" so it is targeted again.
-                            GameObject clone = Instantiate(MutantGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation);
-                            ZombieAgent clone2 = clone.GetComponent<ZombieAgent>();
-                            clone2.Health = 6000;
+                            GameObject clone = Instantiate(MutantGhostPrefab, SpawnPoints[spawnIndex].transform.position, SpawnPoints[spawnIndex].transform.rotation);
+                            ZombieAgent cloneAgent = clone.GetComponent<ZombieAgent>();
+                            cloneAgent.Health = 6000;
                             clone.tag = "t";
-                            Collider s1 = clone.transform.GetComponent<Collider>();
-                            s1.enabled = true;
+                            Collider cloneCollider = clone.transform.GetComponent<Collider>();
+                            cloneCollider.enabled = true;
                         }
                         else
                         {
-                            GameObject clone = Instantiate(NormalGhostPrefab, SpawnPoints[dd].transform.position, SpawnPoints[dd].transform.rotation);
-                            ZombieAgent clone2 = clone.GetComponent<ZombieAgent>();
-                            clone2.Health = 2000;
+                            GameObject clone = Instantiate(NormalGhostPrefab, SpawnPoints[spawnIndex].transform.position, SpawnPoints[spawnIndex].transform.rotation);
+                            ZombieAgent cloneAgent = clone.GetComponent<ZombieAgent>();
+                            cloneAgent.Health = 2000;
                             clone.tag = "t";
-                            Collider s1 = clone.transform.GetComponent<Collider>();
-                            s1.enabled = true;
+                            Collider cloneCollider = clone.transform.GetComponent<Collider>();
+                            cloneCollider.enabled = true;
                         }
                         if (IsMutated)
                         {
-                            martk mm = mark.GetComponent<martk>();
-                            mm.kill = true;
-                            AudioSource gg = gget.GetComponent<AudioSource>();
-                            gg.Play();
+                            martk streak = mark.GetComponent<martk>();
+                            streak.kill = true;
+                            AudioSource getSound = gget.GetComponent<AudioSource>();
+                            getSound.Play();
                         }
-                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
+                        GameObject corpse = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
                         Destroy(gameObject);
-                        Destroy(clonee, 8);
+                        Destroy(corpse, 8);
 
 
 
@@ -142,19 +142,19 @@ public class ZombieAgent : MonoBehaviour {
                     else if(HealthStage == 2)
                     {
                         agent.enabled = false;
-                        RoundManager dd =RoundObject.GetComponent<RoundManager>();
+                        RoundManager round =RoundObject.GetComponent<RoundManager>();
                         // Stage 2 death removes one from RoundManager.tsil, which jishiq uses to
                         // end the round at zero.
-                        dd.tsil = dd.tsil - 1;
-                        GameObject clonee = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
+                        round.tsil = round.tsil - 1;
+                        GameObject corpse = Instantiate(overe, gameObject.transform.position, gameObject.transform.rotation);
                         Destroy(gameObject);
-                        Destroy(clonee, 8);
+                        Destroy(corpse, 8);
                         if (IsMutated)
                         {
-                            martk mm = mark.GetComponent<martk>();
-                            mm.kill1 = true;
-                            AudioSource gg = gget.GetComponent<AudioSource>();
-                            gg.Play();
+                            martk streak = mark.GetComponent<martk>();
+                            streak.kill1 = true;
+                            AudioSource getSound = gget.GetComponent<AudioSource>();
+                            getSound.Play();
                         }
                     }
 
@@ -268,10 +268,10 @@ public class ZombieAgent : MonoBehaviour {
         {
 
             Animator.SetBool("run", true);
-            AnimatorStateInfo fed = Animator.GetCurrentAnimatorStateInfo(0);
+            AnimatorStateInfo state = Animator.GetCurrentAnimatorStateInfo(0);
             // Speed stays 0.5 until the run animation state is entered, then rises to 6.5, so
             // agents wind up before dashing.
-            if (fed.IsName("Base Layer.run"))
+            if (state.IsName("Base Layer.run"))
             {
                 agent.speed = 6.5f;
 
@@ -380,14 +380,14 @@ public class ZombieAgent : MonoBehaviour {
                 CanReload = true;
                 playerDistance = 0;
                 ChaseEnabled = false;
-                RoundManager dd = RoundObject.GetComponent<RoundManager>();
-                dd.ctee = false;
+                RoundManager round = RoundObject.GetComponent<RoundManager>();
+                round.ctee = false;
 
             }
             else if (player.GetComponent<PlayerState>().svip)
             {
-                PlayerState ee = player.GetComponent<PlayerState>();
-                ee.Health = ee.Health - 500;
+                PlayerState playerState = player.GetComponent<PlayerState>();
+                playerState.Health = playerState.Health - 500;
 
                 yield return new WaitForSeconds(2.5f);
                 CanReload = true;
@@ -417,21 +417,21 @@ public class ZombieAgent : MonoBehaviour {
         Target = GameObject.FindWithTag(stag); ;
         if (GameObject.FindGameObjectsWithTag(stag) != null) //监测是否有某tag的对象存在
         {
-            GameObject[] ctt = GameObject.FindGameObjectsWithTag(stag);
+            GameObject[] targets = GameObject.FindGameObjectsWithTag(stag);
             distance = Mathf.Infinity; //将distance设置为无穷大
             Vector3 position = transform.position;
             // 遍历
-            foreach (GameObject go in ctt)
+            foreach (GameObject go in targets)
             {
                 Vector3 diff = go.transform.position - position;
                 // Compares squared lengths to skip the square root; the real distance is computed
                 // only for a new nearest.
-                float cede = diff.sqrMagnitude; // 记录坐标差的平方大小（对Vector3的操作即可理解成对坐标轴中的坐标操作）
-                if (cede < distance)
+                float sqrDistance = diff.sqrMagnitude; // 记录坐标差的平方大小（对Vector3的操作即可理解成对坐标轴中的坐标操作）
+                if (sqrDistance < distance)
                 { //若行进过程中发现新目标机器人，对其进行追赶
                     Target = go;
                     targetDistance = Vector3.Distance(transform.position, go.transform.position);
-                    distance = cede;
+                    distance = sqrDistance;
                 }
             }
         }
