@@ -76,9 +76,9 @@ public class EnemyController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        RoundManager asr = ModeObject.GetComponent<RoundManager>();
+        RoundManager round = ModeObject.GetComponent<RoundManager>();
         // A tsil of 0 pauses targeting and combat.
-        if (asr.tsil == 0) { }
+        if (round.tsil == 0) { }
         else
         {
             CheckDeath();
@@ -90,7 +90,7 @@ public class EnemyController : MonoBehaviour
         {
             agent.speed = 0;
             animator.SetBool("run", false);
-            if (asr.tsil == 0){}
+            if (round.tsil == 0){}
             else
             {
                 DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
@@ -110,7 +110,7 @@ public class EnemyController : MonoBehaviour
                 PickPoint();
             }
         }
-        if (asr.tsil == 0) {}
+        if (round.tsil == 0) {}
         else
         {
             if (DistanceToTarget <= 30)
@@ -168,28 +168,28 @@ public class EnemyController : MonoBehaviour
     /// </summary>
     void Shoot()
     {
-        float asx = Random.Range(SpreadMinX, SpreadMaxX);
-        float asy = Random.Range(shmy, shny);
-        Vector3 des = transform.TransformDirection(Vector3.forward);//一段检测射线的代码
-        RaycastHit hits;//获取到弹痕位置
-        if (Physics.Raycast(transform.position, des + transform.TransformDirection(new Vector3(asx, asy, 0)), out hits, 1000))//当射线碰撞到东西时
+        float spreadX = Random.Range(SpreadMinX, SpreadMaxX);
+        float spreadY = Random.Range(shmy, shny);
+        Vector3 forward = transform.TransformDirection(Vector3.forward);//一段检测射线的代码
+        RaycastHit hit;//获取到弹痕位置
+        if (Physics.Raycast(transform.position, forward + transform.TransformDirection(new Vector3(spreadX, spreadY, 0)), out hit, 1000))//当射线碰撞到东西时
         {
-            Debug.DrawLine(transform.position, hits.point, Color.red);
+            Debug.DrawLine(transform.position, hit.point, Color.red);
         }
-        // hits is default when nothing is struck, so a null collider means a miss.
-        if (hits.collider == null) { return; }
-        GameObject wee = hits.collider.gameObject;//获取到碰撞点的物体
-        HitName = wee.name;
-        string great = wee.tag;
-        if (great == "t")
+        // hit is default when nothing is struck, so a null collider means a miss.
+        if (hit.collider == null) { return; }
+        GameObject hitObject = hit.collider.gameObject;//获取到碰撞点的物体
+        HitName = hitObject.name;
+        string hitTag = hitObject.tag;
+        if (hitTag == "t")
         {
-            wee.GetComponent<ZombieAgent>().Health -= Damage;
+            hitObject.GetComponent<ZombieAgent>().Health -= Damage;
         }
         else
         {
-            GameObject hat = Instantiate(弹痕, hits.point, Quaternion.identity);
-            hat.transform.LookAt(hits.point - hits.normal);
-            Destroy(hat, 5.5f);
+            GameObject hole = Instantiate(弹痕, hit.point, Quaternion.identity);
+            hole.transform.LookAt(hit.point - hit.normal);
+            Destroy(hole, 5.5f);
         }
     }
     void CheckDeath()
@@ -205,8 +205,8 @@ public class EnemyController : MonoBehaviour
     {
         // The int overload of Random.Range excludes its upper bound, so this always returns 1 and
         // the else branch never runs.
-        int Staa = Random.Range(1, 2);
-        if (Staa == 1)
+        int roll = Random.Range(1, 2);
+        if (roll == 1)
         {
             dbug = "我在守点";
             holdsPoint = true;
@@ -258,10 +258,10 @@ public class EnemyController : MonoBehaviour
         Target = GameObject.FindWithTag(stag);
         if (GameObject.FindGameObjectsWithTag(stag) != null)
         {
-            GameObject[] go = GameObject.FindGameObjectsWithTag(stag);
+            GameObject[] targets = GameObject.FindGameObjectsWithTag(stag);
             distance = Mathf.Infinity;
             Vector3 pos = transform.position;
-            foreach (GameObject obj in go)
+            foreach (GameObject obj in targets)
             {
                 Vector3 diff = obj.transform.position - pos;
                 float curDistance = diff.sqrMagnitude;
