@@ -244,19 +244,19 @@ public class PlayerWeapon : MonoBehaviour
     {
         Vector3 Ad = new Vector3(_camera.pixelWidth / 2, _camera.pixelHeight / 2, 100000);
         Ray ray = _camera.ScreenPointToRay(Ad);
-        RaycastHit aa;
-        if (Physics.Raycast(ray, out aa, 特殊攻击距离))
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit, 特殊攻击距离))
         {
-            GameObject weee = aa.collider.gameObject;//获取到碰撞点的物体
-            string great = weee.tag;
-            if (great == "t")
+            GameObject hitObject = hit.collider.gameObject;//获取到碰撞点的物体
+            string hitTag = hitObject.tag;
+            if (hitTag == "t")
             {
-                weee.GetComponent<EnemyHealth>().hp -= 35;
-                weee.GetComponent<EnemyHealth>().pl = true;
-                Animator wix1 = weee.GetComponent<Animator>();
-                wix1.SetTrigger("gut");
+                hitObject.GetComponent<EnemyHealth>().hp -= 35;
+                hitObject.GetComponent<EnemyHealth>().pl = true;
+                Animator hitAnimator = hitObject.GetComponent<Animator>();
+                hitAnimator.SetTrigger("gut");
             }
-            else if (great == "dan")
+            else if (hitTag == "dan")
             {
                 DanHitSound.Play();
                 canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += 500;
@@ -264,8 +264,8 @@ public class PlayerWeapon : MonoBehaviour
             else
             {
                 SurfaceSound.Play();
-                GameObject hat = Instantiate(特殊攻击痕, aa.point, Quaternion.identity);
-                hat.transform.LookAt(aa.point - aa.normal);
+                GameObject hat = Instantiate(特殊攻击痕, hit.point, Quaternion.identity);
+                hat.transform.LookAt(hit.point - hit.normal);
                 Destroy(hat, 5.5f);
             }
         }
@@ -341,56 +341,56 @@ public class PlayerWeapon : MonoBehaviour
         // 2.1, so it lands near the centre.
         if (wsil.item == 2)
         {
-            for (int weee2 = 0; weee2 < 8; weee2++)
+            for (int pellet = 0; pellet < 8; pellet++)
             {
-                float rang1 = Random.Range(2.1f, 1.9f);
-                float rang2 = Random.Range(2.1f, 1.9f);
-                Vector3 Ad = new Vector3(_camera.pixelWidth / rang1, _camera.pixelHeight / rang2, 100000);
-                Ray weee = _camera.ScreenPointToRay(Ad);
+                float divisorX = Random.Range(2.1f, 1.9f);
+                float divisorY = Random.Range(2.1f, 1.9f);
+                Vector3 Ad = new Vector3(_camera.pixelWidth / divisorX, _camera.pixelHeight / divisorY, 100000);
+                Ray ray = _camera.ScreenPointToRay(Ad);
                 RaycastHit hit;
-                if (Physics.Raycast(weee, out hit, 1000f))
+                if (Physics.Raycast(ray, out hit, 1000f))
                 {
-                    GameObject wee = hit.collider.gameObject;//获取到碰撞点的物体
-                    string great = wee.tag;
-                    if (great == "t")
+                    GameObject hitObject = hit.collider.gameObject;//获取到碰撞点的物体
+                    string hitTag = hitObject.tag;
+                    if (hitTag == "t")
                     {
                         // A pellet that finds the ghost already dead this blast does nothing more.
-                        if (wee.GetComponent<ZombieAgent>().Health <= 0) { continue; }
+                        if (hitObject.GetComponent<ZombieAgent>().Health <= 0) { continue; }
                         GameObject hat = Instantiate(wsil.喷血, hit.point, Quaternion.identity);
                         hat.transform.LookAt(hit.point - hit.normal);
                         Destroy(hat, 2.5f);
-                        wee.GetComponent<ZombieAgent>().Health -= Damage;
-                        wee.GetComponent<ZombieAgent>().HealthStage = 1;
-                        wee.GetComponent<ZombieAgent>().IsMutated = true;
+                        hitObject.GetComponent<ZombieAgent>().Health -= Damage;
+                        hitObject.GetComponent<ZombieAgent>().HealthStage = 1;
+                        hitObject.GetComponent<ZombieAgent>().IsMutated = true;
                         canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
-                        Animator wix1 = wee.GetComponent<Animator>();
-                        wix1.SetTrigger("gut");
+                        Animator hitAnimator = hitObject.GetComponent<Animator>();
+                        hitAnimator.SetTrigger("gut");
                         // The pellet that takes Health to zero or below posts the one kill feed
                         // entry.
-                        if (wee.GetComponent<ZombieAgent>().Health <= 0)
+                        if (hitObject.GetComponent<ZombieAgent>().Health <= 0)
                         {
-                            GameObject killet = GameObject.Find("killet");
-                            GameObject killseee = Instantiate(kilo, killet.transform);
-                            killseee.GetComponent<killse>().KillIconSprite = ituis;
-                            killseee.GetComponent<killse>().KillerName = "Nova";
-                            killseee.GetComponent<killse>().VictimName = wee.name;
+                            GameObject feed = GameObject.Find("killet");
+                            GameObject notice = Instantiate(kilo, feed.transform);
+                            notice.GetComponent<killse>().KillIconSprite = ituis;
+                            notice.GetComponent<killse>().KillerName = "Nova";
+                            notice.GetComponent<killse>().VictimName = hitObject.name;
                         }
                     }
-                    else if (great == "dan")
+                    else if (hitTag == "dan")
                     {
                         canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                     }
-                    else if (great == "ct") { continue; }
-                    else if (great == "Asdn")
+                    else if (hitTag == "ct") { continue; }
+                    else if (hitTag == "Asdn")
                     {
-                        wee.GetComponent<Glass>().ShouldBreak = true;
+                        hitObject.GetComponent<Glass>().ShouldBreak = true;
                     }
-                    else if (wee.tag == "ji")
+                    else if (hitObject.tag == "ji")
                     {
                         hit.rigidbody.AddExplosionForce(800, hit.point, 1f);
                         GameObject hat2 = Instantiate(wsil.弹痕, hit.point, Quaternion.identity);
                         hat2.transform.LookAt(hit.point - hit.normal);
-                        hat2.transform.parent = wee.transform;
+                        hat2.transform.parent = hitObject.transform;
                         Destroy(hat2, 5.5f);
                     }
                     else
@@ -406,39 +406,39 @@ public class PlayerWeapon : MonoBehaviour
         {
             Vector3 Ad = new Vector3(_camera.pixelWidth / 2, _camera.pixelHeight / 2, 100000);
             Ray ray = _camera.ScreenPointToRay(Ad);
-            RaycastHit aa;
-            if (Physics.Raycast(ray, out aa, 1000f))
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit, 1000f))
             {
-                GameObject wee = aa.collider.gameObject;//获取到碰撞点的物体
-                string great = wee.tag;
-                if (great == "t")
+                GameObject hitObject = hit.collider.gameObject;//获取到碰撞点的物体
+                string hitTag = hitObject.tag;
+                if (hitTag == "t")
                 {
-                    wee.GetComponent<EnemyHealth>().hp -= 35;
-                    wee.GetComponent<EnemyHealth>().pl = true;
-                    Animator wix1 = wee.GetComponent<Animator>();
-                    wix1.SetTrigger("gut");
+                    hitObject.GetComponent<EnemyHealth>().hp -= 35;
+                    hitObject.GetComponent<EnemyHealth>().pl = true;
+                    Animator hitAnimator = hitObject.GetComponent<Animator>();
+                    hitAnimator.SetTrigger("gut");
                 }
-                else if (great == "dan")
+                else if (hitTag == "dan")
                 {
                     canvasObject.GetComponent<ObjectiveSequencer>().ammd1 += (int)Damage;
                 }
-                else if (great == "ct") { }
-                else if (great == "Asdn")
+                else if (hitTag == "ct") { }
+                else if (hitTag == "Asdn")
                 {
-                    wee.GetComponent<Glass>().ShouldBreak = true;
+                    hitObject.GetComponent<Glass>().ShouldBreak = true;
                 }
-                else if (wee.tag == "ji")
+                else if (hitObject.tag == "ji")
                 {
-                    aa.rigidbody.AddExplosionForce(800, aa.point, 1f);
-                    GameObject hat = Instantiate(wsil.弹痕, aa.point, Quaternion.identity);
-                    hat.transform.LookAt(aa.point - aa.normal);
-                    hat.transform.parent = wee.transform;
+                    hit.rigidbody.AddExplosionForce(800, hit.point, 1f);
+                    GameObject hat = Instantiate(wsil.弹痕, hit.point, Quaternion.identity);
+                    hat.transform.LookAt(hit.point - hit.normal);
+                    hat.transform.parent = hitObject.transform;
                     Destroy(hat, 5.5f);
                 }
                 else
                 {
-                    GameObject hat = Instantiate(wsil.弹痕, aa.point, Quaternion.identity);
-                    hat.transform.LookAt(aa.point - aa.normal);
+                    GameObject hat = Instantiate(wsil.弹痕, hit.point, Quaternion.identity);
+                    hat.transform.LookAt(hit.point - hit.normal);
                     Destroy(hat, 5.5f);
                 }
             }
