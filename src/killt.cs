@@ -131,11 +131,11 @@ public class killt : MonoBehaviour
 		nearestTarget = GameObject.FindWithTag ("t");
 
 		if (GameObject.FindGameObjectsWithTag ("t") != null) {
-			GameObject[] closestDistance = GameObject.FindGameObjectsWithTag ("t");           
+			GameObject[] targets = GameObject.FindGameObjectsWithTag ("t");           
 			distance = Mathf.Infinity;
 			targetDistance = Mathf.Infinity;
 			Vector3 position = transform.position;
-			foreach (GameObject go in closestDistance) {
+			foreach (GameObject go in targets) {
 				Vector3 diff = go.transform.position - position;   
 				float curDistance = diff.sqrMagnitude;
 				if (curDistance < distance) {
