@@ -31,10 +31,10 @@ public class Rifle : MonoBehaviour {
 		weaponName = GameObject.Find ("sname");
 		startTime = Time.time;
 		animator = this.gameObject.GetComponent<Animator>();
-		GameObject _camera1 = GameObject.Find ("Main Camera");
-		GameObject _camera2 = GameObject.Find ("Player");
-		playerInput = _camera2.GetComponent<FP_Input>();
-		_camera = _camera1.GetComponent<Camera>();
+		GameObject cameraObject = GameObject.Find ("Main Camera");
+		GameObject playerObject = GameObject.Find ("Player");
+		playerInput = playerObject.GetComponent<FP_Input>();
+		_camera = cameraObject.GetComponent<Camera>();
 		roundObject = GameObject.Find ("moshi");
 		enemyCount = roundObject.GetComponent<RoundManager> ().ctsil;
 		baseDamage = damage;
