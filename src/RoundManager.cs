@@ -55,9 +55,9 @@ public class RoundManager : MonoBehaviour {
             {
                 LoadingPanel.SetActive(true);
 
-                GameObject clone = GameObject.FindGameObjectWithTag("Player");
-                GameObject clone2 = GameObject.Find("Plend");
-                clone.transform.position = clone2.transform.position;
+                GameObject player = GameObject.FindGameObjectWithTag("Player");
+                GameObject plend = GameObject.Find("Plend");
+                player.transform.position = plend.transform.position;
                 ctsil++;
                 // atFirstSpawn alternates between renm1 and renm2, so odd spawns go to one side and even
                 // spawns to the other.
@@ -118,8 +118,8 @@ public class RoundManager : MonoBehaviour {
                 {
                     CountdownSeconds--; //没过1秒数字减一  
                     timer = 0.0f; //计时器再变成0，从新计时  
-                    Text sdnmbj1 = sdew.GetComponent<Text>(); //获取文本 
-                    sdnmbj1.text = "" + CountdownSeconds; //把数字传进文本里面 
+                    Text countdownText = sdew.GetComponent<Text>(); //获取文本 
+                    countdownText.text = "" + CountdownSeconds; //把数字传进文本里面 
                     // Sounds play only for 1 to 10 remaining seconds; CountdownSeconds of 3 plays
                     // CountdownSounds[2], so the array needs ten entries.
                     if (CountdownSeconds >= 1 && CountdownSeconds - 1 <= 9)
@@ -158,29 +158,29 @@ public class RoundManager : MonoBehaviour {
                 // jishiq resets it to 0.
                 SpawnStage++;
                 tsil++;
-                // Random.Range with ints excludes the upper bound, so mse is 1 to 15 and the mse
+                // Random.Range with ints excludes the upper bound, so pick is 1 to 15 and the pick
                 // == 16 branch is never taken.
-                int mse = Random.Range(1, 16);
+                int pick = Random.Range(1, 16);
                 if (SpawnStage > 1)
                 {
                     // The second pick replaces the chosen ghost with a boss of 7000 health tagged
                     // "t" and takes that ghost off ctsil.
-                    GameObject neww = Instantiate(BossPrefab, ctte[mse - 1].transform.position, ctte[mse - 1].transform.rotation);
-                    ZombieAgent new1 =neww.GetComponent<ZombieAgent>();
-                    new1.Health = 7000;
-                    neww.tag = "t";
-                    Destroy(ctte[mse - 1]);
+                    GameObject boss = Instantiate(BossPrefab, ctte[pick - 1].transform.position, ctte[pick - 1].transform.rotation);
+                    ZombieAgent bossAgent =boss.GetComponent<ZombieAgent>();
+                    bossAgent.Health = 7000;
+                    boss.tag = "t";
+                    Destroy(ctte[pick - 1]);
                     ctsil--;
                 }
-                else if (mse == 16)
+                else if (pick == 16)
                 {
                     GameObject player = GameObject.FindGameObjectWithTag("Player");
                     player.GetComponent<PlayerState>().IsAlive = false;
                 }
                 else
                 {
-                    GhostState ctte1 = ctte[mse - 1].GetComponent<GhostState>();
-                    ctte1.isPlayerSafe = false;
+                    GhostState ghostState = ctte[pick - 1].GetComponent<GhostState>();
+                    ghostState.isPlayerSafe = false;
                     
                 }
             }
