@@ -74,7 +74,6 @@ public class RoundManager : MonoBehaviour {
 
 
                     Vector3 clone4 = clone3.transform.position;//获取对象位置
-                    clone3.GetComponent<Transform>().position = clone4;
                     clone3.GetComponent<Transform>().position = new Vector3(clone4.x, clone4.y, clone4.z + SpawnOffsetA);
                     //把子对象加载至父对象下面
                     clone3.transform.parent = gameObject.transform;
@@ -88,7 +87,6 @@ public class RoundManager : MonoBehaviour {
 
 
                     Vector3 clone4 = clone3.transform.position;//获取对象位置
-                    clone3.GetComponent<Transform>().position = clone4;
                     clone3.GetComponent<Transform>().position = new Vector3(clone4.x, clone4.y, clone4.z + SpawnOffsetB);
                     //把子对象加载至父对象下面
                     clone3.transform.parent = gameObject.transform;
