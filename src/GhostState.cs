@@ -295,12 +295,12 @@ public class GhostState : MonoBehaviour
     void Shoot()
     {
 
-        float rd = UnityEngine.Random.Range(spreadMinX, spreadMaxX);
-        float rd1 = UnityEngine.Random.Range(spreadMinY, spreadMaxY);
+        float spreadX = UnityEngine.Random.Range(spreadMinX, spreadMaxX);
+        float spreadY = UnityEngine.Random.Range(spreadMinY, spreadMaxY);
 
         Vector3 fwd = base.transform.TransformDirection(Vector3.forward);
         RaycastHit hit;
-        if (Physics.Raycast(base.transform.position, fwd + base.transform.TransformDirection(new Vector3(rd, rd1, 0)), out hit, 1000))
+        if (Physics.Raycast(base.transform.position, fwd + base.transform.TransformDirection(new Vector3(spreadX, spreadY, 0)), out hit, 1000))
         {
             Debug.DrawLine(base.transform.position, hit.point, Color.red);
         }
@@ -310,41 +310,41 @@ public class GhostState : MonoBehaviour
         {
             return;
         }
-        GameObject obj1 = hit.collider.gameObject;
+        GameObject hitObject = hit.collider.gameObject;
 
-        lastHitName = obj1.name;
+        lastHitName = hitObject.name;
 
-        string dad = obj1.tag;
+        string hitTag = hitObject.tag;
 
         // The tag picks the effect: "t" damages a ZombieAgent, "Player" damages the PlayerState,
         // "Asdn" breaks Glass. Any other surface gets a bullet hole facing into the surface,
         // removed after 0.5 seconds.
-        if (dad == "t")
+        if (hitTag == "t")
         {
 
-            obj1.GetComponent<ZombieAgent>().Health -= damage;
-            obj1.GetComponent<ZombieAgent>().IsMutated = false;
-            obj1.GetComponent<ZombieAgent>().HealthStage = 1;
+            hitObject.GetComponent<ZombieAgent>().Health -= damage;
+            hitObject.GetComponent<ZombieAgent>().IsMutated = false;
+            hitObject.GetComponent<ZombieAgent>().HealthStage = 1;
 
-            Animator ahh = obj1.GetComponent<Animator>();
-            ahh.SetTrigger("gut");
+            Animator hitAnimator = hitObject.GetComponent<Animator>();
+            hitAnimator.SetTrigger("gut");
         }
-        else if (dad == "Player")
+        else if (hitTag == "Player")
         {
-            obj1.GetComponent<PlayerState>().Health -= damage;
-            obj1.GetComponent<PlayerState>().HitState = 1;
+            hitObject.GetComponent<PlayerState>().Health -= damage;
+            hitObject.GetComponent<PlayerState>().HitState = 1;
         }
-        else if (dad == "Asdn")
+        else if (hitTag == "Asdn")
         {
-            obj1.GetComponent<Glass>().ShouldBreak = true;
+            hitObject.GetComponent<Glass>().ShouldBreak = true;
         }
         else
         {
             //弹痕
-            GameObject bt = Instantiate(弹痕, hit.point, Quaternion.identity);
+            GameObject hole = Instantiate(弹痕, hit.point, Quaternion.identity);
             //使子弹方向保持与画线方向一致
-            bt.transform.LookAt(hit.point - hit.normal);
-            Destroy(bt, 0.5f);
+            hole.transform.LookAt(hit.point - hit.normal);
+            Destroy(hole, 0.5f);
 
         }
 
@@ -467,22 +467,22 @@ public class GhostState : MonoBehaviour
         if (GameObject.FindGameObjectsWithTag(targetTag) != null)
         {
 
-            GameObject[] gos = GameObject.FindGameObjectsWithTag(targetTag);
+            GameObject[] targets = GameObject.FindGameObjectsWithTag(targetTag);
             // distance holds a squared distance. Starting at infinity lets the first candidate
             // always win.
             distance = Mathf.Infinity;
             nearestDistance = Mathf.Infinity;
             Vector3 position = this.transform.position;
-            foreach (GameObject gem in gos)
+            foreach (GameObject candidate in targets)
             {
-                Vector3 diff = gem.transform.position - position;
+                Vector3 diff = candidate.transform.position - position;
                 // Candidates are compared by squared length to avoid a square root each. The real
                 // distance is computed only when a new closest is found.
                 float curDistance = diff.sqrMagnitude;
                 if (curDistance < distance)
                 {
-                    nearestTarget = gem;
-                    nearestDistance = Vector3.Distance(transform.position, gem.transform.position);
+                    nearestTarget = candidate;
+                    nearestDistance = Vector3.Distance(transform.position, candidate.transform.position);
                     distance = curDistance;
                 }
             }
