@@ -9,7 +9,7 @@ public class PlayerHealth : MonoBehaviour {
 	public float StartY;
 	public float StartZ;
     public GameObject play;
-    GameObject clone2;
+    GameObject deathEffect;
     public GameObject over;
 	public bool IsReady;
 	public string tag;
@@ -23,10 +23,10 @@ public class PlayerHealth : MonoBehaviour {
     // Use this for initialization
     void Start() {
 		// Saves the local start position used by ssa to put the player back.
-		Vector3 a = play.transform.localPosition;
-		StartX = a.x;
-		StartY = a.y;
-		StartZ = a.z;
+		Vector3 start = play.transform.localPosition;
+		StartX = start.x;
+		StartY = start.y;
+		StartZ = start.z;
 		IsReady = true;
     }
 
@@ -41,11 +41,11 @@ public class PlayerHealth : MonoBehaviour {
         // sets IsReady again after the respawn, so this runs once per respawn.
         if (HealthPoints <= 0 && IsReady)
         {
-            HealthOverlay zzz = OverlayController.GetComponent<HealthOverlay>();
-            zzz.see = true;
+            HealthOverlay overlay = OverlayController.GetComponent<HealthOverlay>();
+            overlay.see = true;
             IsReady = false;
-            clone2 = Instantiate(over, idde.position, transform.rotation);
-            zzz.ssd = clone2;
+            deathEffect = Instantiate(over, idde.position, transform.rotation);
+            overlay.ssd = deathEffect;
             HealthPoints = 100;
             play.SetActive(false);
             StartCoroutine("ssa");
@@ -66,7 +66,7 @@ public class PlayerHealth : MonoBehaviour {
         // The tag of the touched collider is kept in the field so it can be checked after the
         // trigger.
         tag = collider.GetComponent<Collider>().tag;
-        string tsi = collider.GetComponent<Collider>().name;
+        string colliderName = collider.GetComponent<Collider>().name;
        
 		if(tag == "over"){
 			HealthPoints = 0;
@@ -75,13 +75,13 @@ public class PlayerHealth : MonoBehaviour {
 			GetComponent<FP_Controller>().jumpForce = 20;
 		}
         // A collider named 门 opens the door prompt and gives teshu the door object to act on.
-        if (tsi == "门")
+        if (colliderName == "门")
         {
             DoorPanel.SetActive(true);
-            Text s2 = DoorLabel.GetComponent<Text>();
-            s2.text = "开门";
-            teshu s3 = DoorControl.GetComponent<teshu>();
-            s3.sae = collider.gameObject;
+            Text label = DoorLabel.GetComponent<Text>();
+            label.text = "开门";
+            teshu door = DoorControl.GetComponent<teshu>();
+            door.sae = collider.gameObject;
         }
         if (tag == "dan")
         {
