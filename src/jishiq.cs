@@ -30,13 +30,13 @@ public class jishiq : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(IsMatchRunning){
-			RoundManager dd= GetComponent<RoundManager>();
-			if(dd.CountdownFinished){
-				if(dd.ctsil <=0){
+			RoundManager round= GetComponent<RoundManager>();
+			if(round.CountdownFinished){
+				if(round.ctsil <=0){
 
 					EndRound();
 
-				}else	if(dd.tsil <=0){
+				}else	if(round.tsil <=0){
 					EndRound();
 				}
 			}
@@ -82,27 +82,27 @@ public class jishiq : MonoBehaviour {
 		}else{
 		
 
-			GameObject tte1 = GameObject.Find("提示模块");
-			tte1.SetActive(false);
+			GameObject tipPanel = GameObject.Find("提示模块");
+			tipPanel.SetActive(false);
 			// qing stays raised for 0.2 seconds so every agent can see it in Update and destroy
 			// itself.
 			qing = true;
 			yield return new WaitForSeconds(0.2f);
 			qing = false;
 
-			RoundManager see = GetComponent<RoundManager>();
+			RoundManager round = GetComponent<RoundManager>();
 
-			see.ctsil = 0;
-			see.tsil =0;
-			see.max = false;
-			see.HasStarted = false;
+			round.ctsil = 0;
+			round.tsil =0;
+			round.max = false;
+			round.HasStarted = false;
 			// Matches the 24 second countdown used from the second round onward.
-			see.CountdownSeconds = 24;
-			see.SpawnStage= 0;
-			see.SpawnPhase = 1;
-			see.CountdownFinished = false;
-			see.SpawnOffsetA=0;
-			see.SpawnOffsetB=0;
+			round.CountdownSeconds = 24;
+			round.SpawnStage= 0;
+			round.SpawnPhase = 1;
+			round.CountdownFinished = false;
+			round.SpawnOffsetA=0;
+			round.SpawnOffsetB=0;
 			GameObject player = GameObject.FindGameObjectWithTag("Player");
 			player.GetComponent<PlayerState>().IsAlive = true;
 			player.GetComponent<PlayerState>().svip = false;
