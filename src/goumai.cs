@@ -13,9 +13,9 @@ public class goumai : MonoBehaviour {
 
     {
 
-       GameObject gg = GameObject.Find("gzs");
+       GameObject coinsObject = GameObject.Find("gzs");
         parentTransForm = GameObject.Find("scc");
-        CoinsText = gg.GetComponent<Text>();
+        CoinsText = coinsObject.GetComponent<Text>();
     }
     /// <summary>
     /// The price is parsed from PriceText, so that label must hold a plain integer or int.Parse
@@ -23,35 +23,35 @@ public class goumai : MonoBehaviour {
     /// </summary>
     public void Purchase ()
     {
-        int gg = PlayerPrefs.GetInt("gz");
+        int coins = PlayerPrefs.GetInt("gz");
        
-        if (gg >= int.Parse(PriceText.text))
+        if (coins >= int.Parse(PriceText.text))
         {
-            int ddd = items.GetComponent<InventoryItem>().ItemId;
+            int itemId = items.GetComponent<InventoryItem>().ItemId;
             // Coins under key "gz" are reduced before the item count under "item" plus its id is
             // raised, and both are saved.
-            PlayerPrefs.SetInt("gz", gg - int.Parse(PriceText.text));
-            string qq = "item" + ddd;
-            int ss = PlayerPrefs.GetInt(qq);
-            PlayerPrefs.SetInt(qq, ss + 1);
+            PlayerPrefs.SetInt("gz", coins - int.Parse(PriceText.text));
+            string key = "item" + itemId;
+            int count = PlayerPrefs.GetInt(key);
+            PlayerPrefs.SetInt(key, count + 1);
 
             // Adds one inventory entry under scc carrying the bought item id.
-            GameObject a = Instantiate(originObject, parentTransForm.transform);
-            a.GetComponent<InventoryItem>().ItemId = ddd;
+            GameObject entry = Instantiate(originObject, parentTransForm.transform);
+            entry.GetComponent<InventoryItem>().ItemId = itemId;
            
-            int kkk =  PlayerPrefs.GetInt("gz");
-            CoinsText.text = "" + kkk;
-            GameObject tee = GameObject.Find("Canvas (1)");
-            manui tt = tee.GetComponent<manui>();
-            tt.popupText = "购买成功";
-            tt.ShowPopup();
+            int newCoins =  PlayerPrefs.GetInt("gz");
+            CoinsText.text = "" + newCoins;
+            GameObject canvas = GameObject.Find("Canvas (1)");
+            manui menu = canvas.GetComponent<manui>();
+            menu.popupText = "购买成功";
+            menu.ShowPopup();
         }
         else
         {
-            GameObject tee = GameObject.Find("Canvas (1)");
-            manui tt = tee.GetComponent<manui>();
-            tt.popupText = "GZ币不足";
-            tt.ShowPopup();
+            GameObject canvas = GameObject.Find("Canvas (1)");
+            manui menu = canvas.GetComponent<manui>();
+            menu.popupText = "GZ币不足";
+            menu.ShowPopup();
         }
        
     }
