@@ -105,9 +105,9 @@ public class PlayerState : MonoBehaviour
             if (!HasCounted)
             {
                 HasCounted = true;
-                GameObject mos = GameObject.Find("moshi");
-                mos.GetComponent<RoundManager>().ctsil = mos.GetComponent<RoundManager>().ctsil - 1;
-                mos.GetComponent<RoundManager>().tsil = mos.GetComponent<RoundManager>().tsil + 1;
+                GameObject roundObject = GameObject.Find("moshi");
+                roundObject.GetComponent<RoundManager>().ctsil = roundObject.GetComponent<RoundManager>().ctsil - 1;
+                roundObject.GetComponent<RoundManager>().tsil = roundObject.GetComponent<RoundManager>().tsil + 1;
             }
         }
         if (!svip && IsAlive)
@@ -135,9 +135,9 @@ public class PlayerState : MonoBehaviour
         if (sname.GetComponent<Text>().text != "over") { sname.GetComponent<Text>().text = "over"; }
         yield return new WaitForSeconds(3.1f);
         VipWeapon.SetActive(true);
-        GameObject players = GameObject.FindGameObjectWithTag("Player");
-        GameObject zjzs = GameObject.Find("m4");
-        players.transform.position = zjzs.transform.position;
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        GameObject respawnPoint = GameObject.Find("m4");
+        player.transform.position = respawnPoint.transform.position;
         Health = 3000;
         temp.walkSpeed = 12;
     }
