@@ -15,11 +15,11 @@ public class BugZoneTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider collider){
 		string _tagname = collider.GetComponent<Collider>().tag;
 		if (_tagname == "over") {
-			GameObject gameob = Instantiate(messagePrefab,messageParent.transform);
-			gameob.GetComponent<liaot>().messageContent ="误入bug区系统已自动拉回出生地";
-			GameObject _gameObject = GameObject.FindGameObjectWithTag("Player");
-			GameObject ob = GameObject.Find ("Plend");
-			_gameObject.transform.position = ob.transform.position;
+			GameObject notice = Instantiate(messagePrefab,messageParent.transform);
+			notice.GetComponent<liaot>().messageContent ="误入bug区系统已自动拉回出生地";
+			GameObject player = GameObject.FindGameObjectWithTag("Player");
+			GameObject plend = GameObject.Find ("Plend");
+			player.transform.position = plend.transform.position;
 		}
 	}
 }
