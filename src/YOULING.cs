@@ -23,20 +23,20 @@ public class YOULING : MonoBehaviour
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.E)) { TriggerVip(); }
-        RoundManager sada = GetComponent<RoundManager>();
-        if (sada.CountdownFinished)
+        RoundManager round = GetComponent<RoundManager>();
+        if (round.CountdownFinished)
         {
-            RemainingText.text = "" + sada.ctsil;
-            TotalText.text = "" + sada.tsil;
+            RemainingText.text = "" + round.ctsil;
+            TotalText.text = "" + round.tsil;
             // Each stage object turns on when the remaining count hits its value, 9 down to 3.
             // Nothing turns them off while the countdown is finished, so they stay active.
-            if (sada.ctsil == 9) { StageObjects[0].SetActive(true); }
-            if (sada.ctsil == 8) { StageObjects[1].SetActive(true); }
-            if (sada.ctsil == 7) { StageObjects[2].SetActive(true); }
-            if (sada.ctsil == 6) { StageObjects[3].SetActive(true); }
-            if (sada.ctsil == 5) { StageObjects[4].SetActive(true); }
-            if (sada.ctsil == 4) { StageObjects[5].SetActive(true); }
-            if (sada.ctsil == 3)
+            if (round.ctsil == 9) { StageObjects[0].SetActive(true); }
+            if (round.ctsil == 8) { StageObjects[1].SetActive(true); }
+            if (round.ctsil == 7) { StageObjects[2].SetActive(true); }
+            if (round.ctsil == 6) { StageObjects[3].SetActive(true); }
+            if (round.ctsil == 5) { StageObjects[4].SetActive(true); }
+            if (round.ctsil == 4) { StageObjects[5].SetActive(true); }
+            if (round.ctsil == 3)
             {
                 StageObjects[6].SetActive(true);
                 IsSpecial = true;
@@ -45,7 +45,7 @@ public class YOULING : MonoBehaviour
         }
         // Until the countdown finishes, every frame resets all stages and the special state, so
         // nothing carries over into the next round.
-        if (!sada.CountdownFinished)
+        if (!round.CountdownFinished)
         {
             StageObjects[6].SetActive(false);
             StageObjects[5].SetActive(false);
