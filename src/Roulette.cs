@@ -44,15 +44,15 @@ public class Roulette : MonoBehaviour
         // does nothing.
         if (isBusy == 0)
         {
-            int g = PlayerPrefs.GetInt("gz");
+            int coins = PlayerPrefs.GetInt("gz");
 
-            if (g >= 1000)
+            if (coins >= 1000)
             {
                 isBusy = 1;
                 // Coins are deducted before the spin starts.
-                PlayerPrefs.SetInt("gz", g - 1000);
-                int g1 = PlayerPrefs.GetInt("gz");
-                coinText.text = "" + g1;
+                PlayerPrefs.SetInt("gz", coins - 1000);
+                int newCoins = PlayerPrefs.GetInt("gz");
+                coinText.text = "" + newCoins;
                 isSpinning = true;
                 // 设置中奖区域
                 winningSlot = UnityEngine.Random.Range(0, 12);
@@ -130,12 +130,12 @@ public class Roulette : MonoBehaviour
 
                         spinSound.Play();
 
-                        string itemNeme = "item" + itemId;
+                        string key = "item" + itemId;
 
                         // Counts are stored under "item" plus the item id. A missing key reads as
                         // 0, so the first win stores 1.
-                        int count = PlayerPrefs.GetInt(itemNeme);
-                        PlayerPrefs.SetInt(itemNeme, count + 1);
+                        int count = PlayerPrefs.GetInt(key);
+                        PlayerPrefs.SetInt(key, count + 1);
 
 
                         // The new inventory entry carries the won id.
@@ -155,10 +155,10 @@ public class Roulette : MonoBehaviour
                         itemId = slots[winningSlot].GetComponent<WheelSlot>().ItemId;
 
                         spinSound.Play();
-                        string itemNeme = "item" + itemId;
+                        string key = "item" + itemId;
 
-                        int count = PlayerPrefs.GetInt(itemNeme);
-                        PlayerPrefs.SetInt(itemNeme, count + 1);
+                        int count = PlayerPrefs.GetInt(key);
+                        PlayerPrefs.SetInt(key, count + 1);
 
                         GameObject egg = GameObject.Instantiate(originObject, parentTransForm);
                         egg.GetComponent<InventoryItem>().ItemId = itemId;
