@@ -70,7 +70,6 @@ public class EnemyController : MonoBehaviour
         Points[7] = GameObject.Find("s7");
         Points[8] = GameObject.Find("s8");
         Points[9] = GameObject.Find("s9");
-        player = GameObject.FindGameObjectWithTag("Player");
     }
 
     // Update is called once per frame

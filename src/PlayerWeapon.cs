@@ -150,9 +150,6 @@ public class PlayerWeapon : MonoBehaviour
         Vector3 lldis2 = CameraObject.transform.localEulerAngles;
         lldis2.x = 0;
         CameraRig.transform.localEulerAngles = lldis2;
-        Vector3 lldis4 = CameraObject.transform.localEulerAngles;
-        lldis4.x = 0;
-        CameraRig.transform.localEulerAngles = lldis4;
     }
     /// <summary>
     /// One shot. IsReady stays false for 开枪间隔 seconds, which sets the fire rate.

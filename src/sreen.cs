@@ -10,8 +10,6 @@ public class sreen : MonoBehaviour
         // follow window resizes.
         mainCamera = Camera.main;
         mainCamera.aspect = 1.78f;
-        mainCamera = Camera.main;
-        mainCamera.aspect = 1.78f;
     }
 
     // Update is called once per frame
