@@ -350,8 +350,6 @@ public class ZombieAgent : MonoBehaviour {
 
                     targetDistance = 0;
                     yield return new WaitForSeconds(0.2f);
-                    CanReload = true;
-                    strikeReady = true;
                 }
             }
             CanReload = true;
