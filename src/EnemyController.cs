@@ -84,17 +84,11 @@ public class EnemyController : MonoBehaviour
             FindNearestTarget();
             DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
         }
-        // A bot holding a point stops once it is within 2 units, but keeps tracking its target.
+        // A bot holding a point stops once it is within 2 units; its target is tracked above.
         if (holdsPoint && DistanceToPoint < 2f)
         {
             agent.speed = 0;
             animator.SetBool("run", false);
-            if (round.tsil == 0){}
-            else
-            {
-                DistanceToTarget = Target ? Vector3.Distance(transform.position, Target.transform.position) : Mathf.Infinity;
-                FindNearestTarget();
-            }
         }
         // PickPoint measures the distance again when it picks a new point.
         DistanceToPoint = Vector3.Distance(transform.position, Points[PointIndex].transform.position);
