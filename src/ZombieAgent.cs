@@ -331,9 +331,9 @@ public class ZombieAgent : MonoBehaviour {
             CanReload = false;
             yield return new WaitForSeconds(0.2f);
 
-            // The hit lands only when the target is still within 3.5 units after the 0.3 second
-            // windup; each killt hit removes 1500 health.
-            if (targetDistance < 3.5)
+            // The hit lands only when the target still exists and is within 3.5 units after the
+            // 0.3 second windup; else it misses and re-arms. Each killt hit removes 1500 health.
+            if (Target != null && targetDistance < 3.5)
             {
                 if (Target.name.Contains("killt"))
                 {

@@ -526,6 +526,20 @@ public class MatchTests : SceneTest, IDisposable
         Assert.True(k.health < 5500);
     }
 
+    [Fact]
+    public void ZombieAgent_StrikeAtADestroyedKilltMissesAndReArms()
+    {
+        var k = ZombieBesideKillt();
+        EngineHost.Run(0.15f);
+        rm.ctsil = 1;
+        Object.Destroy(k.gameObject);
+        EngineHost.Run(0.5f);
+        var z = Object.FindObjectOfType<ZombieAgent>();
+        player.transform.position = z.transform.position + new Vector3(1, 0, 0);
+        EngineHost.Run(1.5f);
+        Assert.False(ps.IsAlive);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
